@@ -51,7 +51,7 @@ public class C_AngryAudio : MonoBehaviour
     }
     //-----------------------------------------------------------------------------
 
-    public void Play( int which, bool loop )
+    public void Play( int which, bool loop = false )
     {
         InstantiateSound( which, transform.position );
     }

@@ -1,0 +1,197 @@
+// The host: does Unity's part for the game and no more. It loads the scene named by its first argument
+// (default Scene_Menu), runs the player loop with a fixed step and reads typed commands from standard input:
+// wait SECONDS, press KEY, hold KEY SECONDS, click NAME, rclick NAME, tap NAME, button CAPTION, look.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using UnityEngine;
+
+public static class C_Host
+{
+	public static TextWriter m_Out = Console.Out;
+	static HashSet<GameObject> s_SeenEmotes = new HashSet<GameObject>();
+
+	public static void Main(string[] args)
+	{
+		Start(args.Length > 0 ? args[0] : "Scene_Menu");
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			Run(line);
+		}
+	}
+
+	public static void Start(string scene)
+	{
+		C_Scenes.Register();
+		Engine.Clear();
+		UnityEngine.Random.seed = 1;
+		Engine.Load(scene);
+		Step();
+	}
+
+	static void Step()
+	{
+		Engine.Step();
+		foreach (GameObject go in Engine.Objects)
+		{
+			C_TextEmote e = go.GetComponent<C_TextEmote>();
+			if (e == null || !s_SeenEmotes.Add(go)) continue;
+			m_Out.WriteLine("  " + Time.time.ToString("0.00") + "s emote \"" + go.GetComponent<TextMesh>().text + "\" at " + Place(go.transform.position)
+				+ (e.m_Icon >= 0 ? " with skill icon " + e.m_Icon : ""));
+		}
+	}
+
+	static void Frames(float seconds)
+	{
+		int n = Math.Max(1, (int)Math.Round(seconds / Engine.m_FixedStep));
+		for (int i = 0; i < n; i++) Step();
+	}
+
+	static string Place(Vector3 p)
+	{
+		return "(" + p.x.ToString("0.0", CultureInfo.InvariantCulture) + ", " + p.z.ToString("0.0", CultureInfo.InvariantCulture) + ")";
+	}
+
+	static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+	public static void Run(string line)
+	{
+		line = line.Trim();
+		if (line == "" || line.StartsWith("#")) return;
+		int sp = line.IndexOf(' ');
+		string cmd = sp < 0 ? line : line.Substring(0, sp);
+		string arg = sp < 0 ? "" : line.Substring(sp + 1).Trim();
+		m_Out.WriteLine("> " + line);
+		switch (cmd)
+		{
+			case "wait": Frames(Number(arg)); break;
+			case "press": Input.Press(arg); Step(); break;
+			case "hold": Hold(arg); break;
+			case "click": Click(arg, "Fire1"); break;
+			case "rclick": Click(arg, "Fire2"); break;
+			case "tap": Tap(arg); break;
+			case "button": GuiButton(arg); break;
+			case "look": m_Out.Write(Look()); break;
+			default: m_Out.WriteLine("unknown command: " + cmd); break;
+		}
+	}
+
+	static void Hold(string arg)
+	{
+		int sp = arg.LastIndexOf(' ');
+		string key = arg.Substring(0, sp);
+		float seconds = Number(arg.Substring(sp + 1));
+		bool axis = key.TrimStart('-') == "Horizontal" || key.TrimStart('-') == "Vertical" || key.TrimStart('-') == "Mouse ScrollWheel";
+		if (axis) Input.SetAxis(key.TrimStart('-'), key.StartsWith("-") ? -1 : 1);
+		else Input.Hold(key, true);
+		Frames(seconds);
+		if (axis) Input.SetAxis(key.TrimStart('-'), 0);
+		else Input.Hold(key, false);
+		Step();
+	}
+
+	static void Click(string name, string button)
+	{
+		GameObject go = GameObject.Find(name);
+		GameObject cam = GameObject.Find("P_Camera");
+		if (go == null || cam == null) { m_Out.WriteLine("nothing called " + name + " is shown"); return; }
+		Vector3 target = go.transform.position;
+		BoxCollider box = go.GetComponent<BoxCollider>();
+		if (box != null) target = go.transform.TransformPoint(box.center);
+		Vector3 screen = cam.GetComponent<Camera>().WorldToScreenPoint(target);
+		if (screen.z <= 0) { m_Out.WriteLine(name + " is behind the camera"); return; }
+		Input.mousePosition = new Vector3(screen.x, screen.y, 0);
+		Input.Press(button);
+		Step();
+	}
+
+	static void Tap(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		AutoSpriteControlBase control = go == null ? null : go.GetComponent<AutoSpriteControlBase>();
+		if (control == null) { m_Out.WriteLine("no control called " + name + " is shown"); return; }
+		Input.Press("Fire1");
+		UIManager.Tap(control);
+		Step();
+	}
+
+	static void GuiButton(string caption)
+	{
+		foreach (GUIElement e in GUI.m_Drawn)
+		{
+			if ((e.kind == "Button" || e.kind == "Selected") && ((e.text ?? "").Trim() == caption || e.tooltip == caption))
+			{
+				GUI.Click(new Vector2(e.rect.x + e.rect.width / 2, e.rect.y + e.rect.height / 2));
+				Step();
+				return;
+			}
+		}
+		m_Out.WriteLine("no button \"" + caption + "\" is shown");
+	}
+
+	// The screen as text: scene, what the camera follows, the texts shown and the town's people.
+	public static string Look()
+	{
+		StringBuilder sb = new StringBuilder();
+		sb.AppendLine("scene " + Engine.m_LoadedScene + " at " + Time.time.ToString("0.00") + "s");
+		if (C_Camera.m_Instance != null && Engine.m_LoadedScene == "Scene_Game")
+		{
+			C_Camera c = C_Camera.m_Instance;
+			sb.AppendLine("camera follows " + (c.m_TargetObject == null ? "nothing" : c.m_TargetObject.name) + ", looking at "
+				+ Place(c.m_LastFocusPos) + " from " + c.m_CameraDistance.ToString("0.0") + " away, turned " + c.m_ViewAngle.x.ToString("0") + " degrees");
+		}
+		if (C_Player.m_Instance != null && Engine.m_LoadedScene == "Scene_Game")
+		{
+			C_Player p = C_Player.m_Instance;
+			sb.AppendLine("focus: " + (p.m_FocusAngry == null ? "none" : p.m_FocusAngry.name) + "; building: "
+				+ (p.m_FocusBuilding == null ? "none" : p.m_FocusBuilding.name));
+		}
+		foreach (GUIElement e in GUI.m_Drawn)
+		{
+			if (!string.IsNullOrEmpty(e.text) && e.text.Trim() != "")
+				sb.AppendLine("gui " + e.kind.ToLower() + " \"" + e.text.Replace("\n", " / ") + "\"" + (e.tooltip != null ? " (" + e.tooltip.Replace("\n", " ") + ")" : ""));
+		}
+		foreach (GameObject go in Engine.Objects)
+		{
+			if (!go.activeInHierarchy) continue;
+			SpriteText st = go.GetComponent<SpriteText>();
+			if (st != null && st.Text != "") sb.AppendLine("text " + go.name + ": \"" + st.Text.Replace("\n", " / ") + "\"");
+			TextMesh tm = go.GetComponent<TextMesh>();
+			if (tm != null) sb.AppendLine("emote \"" + tm.text + "\" at " + Place(go.transform.position));
+			UIStateToggleBtn tb = go.GetComponent<UIStateToggleBtn>();
+			if (tb != null && !go.name.StartsWith("P_SidebarIcon") && go.name != "SideBar-State1") sb.AppendLine("control " + go.name + " state " + tb.StateNum);
+		}
+		foreach (GameObject go in Engine.Objects)
+		{
+			C_AngryActions a = go.GetComponent<C_AngryActions>();
+			if (a != null)
+			{
+				string state = a.m_InsideBuilding ? "inside a building" : a.m_Asleep ? "asleep" : a.m_FugueState ? "sulking" : "awake";
+				sb.AppendLine(go.name + " (archetype " + a.m_Archetype + ") at " + Place(go.transform.position) + ", " + state
+					+ ", skills " + string.Join(" ", a.m_Skills) + ", using " + a.m_UsingSkill + ", attention " + a.m_AttentionSpan.ToString("0.00")
+					+ ", happiness " + a.m_Happiness.ToString("0.00") + (a.m_PlayerFocus ? ", focused" : ""));
+			}
+			C_AngryHulk h = go.GetComponent<C_AngryHulk>();
+			if (h != null)
+			{
+				string state = h.m_DrinkingTea > 0 ? "drinking tea" : h.m_Distracted > 0 ? "distracted" : h.m_TrashingTime > 0 ? "smashing" : "on patrol " + h.m_WhichPatrolList;
+				sb.AppendLine(go.name + " at " + Place(go.transform.position) + ", " + state);
+			}
+			C_AngryCat cat = go.GetComponent<C_AngryCat>();
+			if (cat != null)
+			{
+				string anim = "";
+				foreach (AnimationState s in go.transform.Find("CatFix1").gameObject.animation) if (go.transform.Find("CatFix1").gameObject.animation.IsPlaying(s.name)) anim = s.name;
+				sb.AppendLine(go.name + " at " + Place(go.transform.position) + ", " + (anim == "" ? "still" : anim));
+			}
+		}
+		if (C_Map.m_Instance != null && Engine.m_LoadedScene == "Scene_Game")
+		{
+			sb.AppendLine("map " + C_Map.m_Instance.m_MapNumber + ": score " + C_Map.m_Instance.m_CurrentScore + " of " + C_Map.m_Instance.m_PossibleScore);
+		}
+		return sb.ToString();
+	}
+}

@@ -1,0 +1,8 @@
+public enum E_SKILLS
+{
+	E_ART_NEAT = 1,
+	E_MENDER = 9,
+	E_SOCIALITE = 10,
+	E_GARDENER = 11,
+	E_ART_MENDER = 14
+}

@@ -1,0 +1,31 @@
+// Starts the game's scenes through the host, from the repository's root, where the game reads its maps.
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class C_TestGame
+{
+	public static StringWriter m_Out;
+
+	public static void Start(string scene)
+	{
+		string dir = Directory.GetCurrentDirectory();
+		while (!Directory.Exists(Path.Combine(dir, "Assets", "T_MAPS"))) dir = Path.GetDirectoryName(dir);
+		Directory.SetCurrentDirectory(dir);
+		Application.dataPath = Path.Combine(dir, "Assets");
+		Debug.m_Quiet = true;
+		m_Out = new StringWriter();
+		C_Host.m_Out = m_Out;
+		C_Host.Start(scene);
+	}
+
+	// Runs typed commands as a player gives them; returns what the host printed.
+	public static string Play(params string[] lines)
+	{
+		m_Out.GetStringBuilder().Clear();
+		foreach (string line in lines) C_Host.Run(line);
+		return m_Out.ToString();
+	}
+}
