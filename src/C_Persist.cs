@@ -29,7 +29,7 @@ public class C_Persist : MonoBehaviour {
 	public bool m_IsMac;
 	
 	void Awake() { 
-		m_IsMac = false;
+		m_IsMac = System.IO.Path.DirectorySeparatorChar == '/';
 		
 		m_Instance = this;
 		DontDestroyOnLoad(gameObject.transform.gameObject);
