@@ -163,6 +163,11 @@ public static class C_Host
 			if (tm != null) sb.AppendLine("emote \"" + tm.text + "\" at " + Place(go.transform.position));
 			UIStateToggleBtn tb = go.GetComponent<UIStateToggleBtn>();
 			if (tb != null && !go.name.StartsWith("P_SidebarIcon") && go.name != "SideBar-State1") sb.AppendLine("control " + go.name + " state " + tb.StateNum);
+			AudioSource au = go.GetComponent<AudioSource>();
+			if (au != null && au.loop && au.isPlaying) sb.AppendLine("music \"" + au.clip.name + "\" volume " + au.volume.ToString("0.00", CultureInfo.InvariantCulture));
+			Renderer mr = go.GetComponent<Renderer>();
+			MovieTexture mt = mr == null || mr.sharedMaterial == null ? null : mr.sharedMaterial.mainTexture as MovieTexture;
+			if (mt != null && mt.isPlaying) sb.AppendLine("movie \"" + mt.name + "\" playing");
 		}
 		foreach (GameObject go in Engine.Objects)
 		{
