@@ -1,6 +1,7 @@
 // The host: does Unity's part for the game and no more. It loads the scene named by its first argument
 // (default Scene_Menu), runs the player loop with a fixed step and reads typed commands from standard input:
-// wait SECONDS, press KEY, hold KEY SECONDS, click NAME, rclick NAME, tap NAME, button CAPTION, look.
+// wait SECONDS, press KEY, hold KEY SECONDS [to X Y], mouse X Y, click NAME, rclick NAME, tap NAME, hover NAME,
+// button CAPTION, look.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -12,6 +13,7 @@ public static class C_Host
 {
 	public static TextWriter m_Out = Console.Out;
 	static HashSet<GameObject> s_SeenEmotes = new HashSet<GameObject>();
+	static AutoSpriteControlBase s_Hovered;
 
 	public static void Main(string[] args)
 	{
@@ -73,21 +75,38 @@ public static class C_Host
 			case "click": Click(arg, "Fire1"); break;
 			case "rclick": Click(arg, "Fire2"); break;
 			case "tap": Tap(arg); break;
+			case "mouse": Pointer(null); Input.mousePosition = Point(arg); Step(); break;
+			case "hover": Hover(arg); break;
 			case "button": GuiButton(arg); break;
 			case "look": m_Out.Write(Look()); break;
 			default: m_Out.WriteLine("unknown command: " + cmd); break;
 		}
 	}
 
+	static Vector3 Point(string xy)
+	{
+		string[] p = xy.Split(' ');
+		return new Vector3(Number(p[0]), Number(p[1]), 0);
+	}
+
+	// hold KEY SECONDS to X Y: the mouse moves evenly to X Y (pixels from the bottom-left) while the key is held.
 	static void Hold(string arg)
 	{
+		Vector3 from = Input.mousePosition, to = from;
+		int at = arg.IndexOf(" to ");
+		if (at >= 0) { to = Point(arg.Substring(at + 4).Trim()); arg = arg.Substring(0, at); }
 		int sp = arg.LastIndexOf(' ');
 		string key = arg.Substring(0, sp);
 		float seconds = Number(arg.Substring(sp + 1));
 		bool axis = key.TrimStart('-') == "Horizontal" || key.TrimStart('-') == "Vertical" || key.TrimStart('-') == "Mouse ScrollWheel";
 		if (axis) Input.SetAxis(key.TrimStart('-'), key.StartsWith("-") ? -1 : 1);
 		else Input.Hold(key, true);
-		Frames(seconds);
+		int n = Math.Max(1, (int)Math.Round(seconds / Engine.m_FixedStep));
+		for (int i = 1; i <= n; i++)
+		{
+			Input.mousePosition = Vector3.Lerp(from, to, (float)i / n);
+			Step();
+		}
 		if (axis) Input.SetAxis(key.TrimStart('-'), 0);
 		else Input.Hold(key, false);
 		Step();
@@ -118,11 +137,29 @@ public static class C_Host
 		Step();
 	}
 
+	// The pointer moves onto an EZ GUI control (MOVE) and off the one it was over (MOVE_OFF).
+	static void Hover(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		AutoSpriteControlBase control = go == null ? null : go.GetComponent<AutoSpriteControlBase>();
+		if (control == null) { m_Out.WriteLine("no control called " + name + " is shown"); return; }
+		Pointer(control);
+		Step();
+	}
+
+	static void Pointer(AutoSpriteControlBase over)
+	{
+		POINTER_INFO p = new POINTER_INFO();
+		if (s_Hovered != null && s_Hovered != over) { p.evt = POINTER_INFO.INPUT_EVENT.MOVE_OFF; s_Hovered.OnInput(ref p); }
+		s_Hovered = over;
+		if (over != null) { p.evt = POINTER_INFO.INPUT_EVENT.MOVE; over.OnInput(ref p); }
+	}
+
 	static void GuiButton(string caption)
 	{
 		foreach (GUIElement e in GUI.m_Drawn)
 		{
-			if ((e.kind == "Button" || e.kind == "Selected") && ((e.text ?? "").Trim() == caption || e.tooltip == caption))
+			if ((e.kind == "Button" || e.kind == "Selected") && ((e.text ?? "").Trim() == caption || (e.tooltip ?? "").Trim() == caption))
 			{
 				GUI.Click(new Vector2(e.rect.x + e.rect.width / 2, e.rect.y + e.rect.height / 2));
 				Step();
@@ -143,6 +180,11 @@ public static class C_Host
 			sb.AppendLine("camera follows " + (c.m_TargetObject == null ? "nothing" : c.m_TargetObject.name) + ", looking at "
 				+ Place(c.m_LastFocusPos) + " from " + c.m_CameraDistance.ToString("0.0") + " away, turned " + c.m_ViewAngle.x.ToString("0") + " degrees");
 		}
+		if (C_CrossHair.m_Instance != null && Engine.m_LoadedScene == "Scene_Game")
+		{
+			Vector3 c = C_CrossHair.m_Instance.m_pCamera.WorldToScreenPoint(C_CrossHair.m_Instance.transform.position);
+			sb.AppendLine("crosshair at " + c.x.ToString("0", CultureInfo.InvariantCulture) + " " + c.y.ToString("0", CultureInfo.InvariantCulture));
+		}
 		if (C_Player.m_Instance != null && Engine.m_LoadedScene == "Scene_Game")
 		{
 			C_Player p = C_Player.m_Instance;
@@ -162,6 +204,9 @@ public static class C_Host
 			TextMesh tm = go.GetComponent<TextMesh>();
 			if (tm != null) sb.AppendLine("emote \"" + tm.text + "\" at " + Place(go.transform.position));
 			UIStateToggleBtn tb = go.GetComponent<UIStateToggleBtn>();
+			if (tb != null && !go.renderer.enabled) continue;
+			if (tb != null && go.name.StartsWith("P_SidebarIcon") && tb.StateNum != 6)
+				sb.AppendLine("control " + go.name + " state " + tb.StateNum + ", mark " + go.transform.Find("SideBar-State1").GetComponent<UIStateToggleBtn>().StateNum);
 			if (tb != null && !go.name.StartsWith("P_SidebarIcon") && go.name != "SideBar-State1") sb.AppendLine("control " + go.name + " state " + tb.StateNum);
 		}
 		foreach (GameObject go in Engine.Objects)

@@ -416,10 +416,14 @@ public static class C_Scenes
 		Add<C_GUIPanel>(mp);
 		Add<C_MapPanel>(mp);
 
+		// The GUI camera the crosshair is placed through: one world unit a pixel, the screen's centre at its origin.
+		Camera gui = Add<Camera>(Obj("P_GUICamera", null));
+		gui.orthographic = true;
+		gui.orthographicSize = Screen.height / 2;
 		GameObject ch = Obj("P_CrossHair", null);
 		Rend(ch, Mat("Crosshair"));
 		C_CrossHair cross = Add<C_CrossHair>(ch);
-		cross.m_pCamera = s_Camera.GetComponent<Camera>();
+		cross.m_pCamera = gui;
 		cross.m_Zplane = 1;
 
 		GameObject line = Obj("P_DrawLine", null);
@@ -533,7 +537,8 @@ public static class C_Scenes
 		if (id == 162)
 		{
 			go.AddComponent<C_SocialBlockAnim>();
-			Anim(Obj("charactermodel", go.transform), "ChestBeatLoop", "StampyLoop", "ArgLoop", "ArgLoop2", "FistshakeLoop");
+			GameObject crowd = Anim(Obj("charactermodel", go.transform), "ChestBeatLoop", "StampyLoop", "ArgLoop", "ArgLoop2", "FistshakeLoop");
+			foreach (AnimationState a in crowd.animation) a.clip.length = 2; // each plays once through
 		}
 		return go;
 	}

@@ -10,6 +10,8 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float fieldOfView = 60;
+		public bool orthographic; // a GUI camera: orthographicSize is half the screen's height in world units
+		public float orthographicSize = 5;
 
 		Vector3 Direction(float sx, float sy)
 		{
@@ -19,10 +21,23 @@ namespace UnityEngine
 			return transform.rotation * new Vector3(nx * w, ny * h, 1);
 		}
 		public Ray ScreenPointToRay(Vector3 p) { return new Ray(transform.position, Direction(p.x, p.y)); }
-		public Vector3 ScreenToWorldPoint(Vector3 p) { return transform.position + Direction(p.x, p.y) * p.z; }
+		public Vector3 ScreenToWorldPoint(Vector3 p)
+		{
+			if (orthographic)
+			{
+				float nx = (p.x / Screen.width) * 2 - 1, ny = (p.y / Screen.height) * 2 - 1;
+				return transform.position + transform.rotation * new Vector3(nx * orthographicSize * Screen.width / Screen.height, ny * orthographicSize, p.z);
+			}
+			return transform.position + Direction(p.x, p.y) * p.z;
+		}
 		public Vector3 WorldToScreenPoint(Vector3 p)
 		{
 			Vector3 l = Quaternion.Inverse(transform.rotation) * (p - transform.position);
+			if (orthographic)
+			{
+				float oh = orthographicSize, ow = oh * Screen.width / Screen.height;
+				return new Vector3((l.x / ow + 1) / 2 * Screen.width, (l.y / oh + 1) / 2 * Screen.height, l.z);
+			}
 			float h = (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2);
 			float w = h * Screen.width / Screen.height;
 			if (Math.Abs(l.z) < 1e-5f) l.z = 1e-5f;
@@ -261,6 +276,7 @@ namespace UnityEngine
 	public class AnimationClip : Object
 	{
 		public List<AnimationEvent> m_Events = new List<AnimationEvent>();
+		public float length; // a clip given a length plays once, then stops; without one it plays until stopped
 		public AnimationClip(string name) { this.name = name; }
 		public void AddEvent(AnimationEvent e) { m_Events.Add(e); }
 	}
@@ -272,6 +288,8 @@ namespace UnityEngine
 		public float speed = 1;
 		public AnimationClip clip;
 		internal bool m_Playing;
+		internal float m_Start;
+		internal bool Playing { get { return m_Playing && (clip == null || clip.length <= 0 || Time.time - m_Start < clip.length); } }
 	}
 
 	public class Animation : Behaviour, IEnumerable
@@ -290,8 +308,8 @@ namespace UnityEngine
 			get { foreach (AnimationState s in m_States) if (s.name == name) return s; return null; }
 		}
 		public IEnumerator GetEnumerator() { return m_States.GetEnumerator(); }
-		public bool isPlaying { get { foreach (AnimationState s in m_States) if (s.m_Playing) return true; return false; } }
-		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.m_Playing; }
+		public bool isPlaying { get { foreach (AnimationState s in m_States) if (s.Playing) return true; return false; } }
+		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.Playing; }
 		public bool Play(string name) { return Play(name, PlayMode.StopSameLayer); }
 		public bool Play(string name, PlayMode mode)
 		{
@@ -299,6 +317,7 @@ namespace UnityEngine
 			if (s == null) return false;
 			foreach (AnimationState o in m_States) o.m_Playing = false;
 			s.m_Playing = true;
+			s.m_Start = Time.time;
 			if (s.clip != null)
 			{
 				foreach (AnimationEvent e in s.clip.m_Events) gameObject.SendMessage(e.functionName);

@@ -338,12 +338,16 @@ namespace UnityEngine
 				if (Live(c.m_Owner) && Time.time >= c.m_WakeTime) Resume(c);
 			}
 
-			GUI.BeginFrame();
-			foreach (MonoBehaviour mb in Behaviours())
+			// A click's frame is drawn twice, as Unity repaints after the mouse event: what the click changed shows.
+			for (int pass = GUI.BeginFrame() ? 2 : 1; pass > 0; pass--)
 			{
-				if (mb.m_Started && Live(mb)) Call(mb, "OnGUI");
+				if (pass == 1) GUI.BeginFrame();
+				foreach (MonoBehaviour mb in Behaviours())
+				{
+					if (mb.m_Started && Live(mb)) Call(mb, "OnGUI");
+				}
+				GUI.EndFrame();
 			}
-			GUI.EndFrame();
 
 			foreach (KeyValuePair<Object, float> kv in s_DestroyQueue.ToArray())
 			{

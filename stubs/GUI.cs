@@ -34,13 +34,14 @@ namespace UnityEngine
 		static Vector2? s_NextClick;
 
 		public static void Click(Vector2 screenPoint) { s_NextClick = screenPoint; }
-		internal static void BeginFrame()
+		internal static bool BeginFrame()
 		{
 			s_Click = s_NextClick;
 			s_NextClick = null;
 			s_Drawing = new List<GUIElement>();
 			matrix = Matrix4x4.identity;
 			color = Color.white;
+			return s_Click.HasValue;
 		}
 		internal static void EndFrame() { m_Drawn = s_Drawing; }
 
