@@ -138,7 +138,8 @@ public class C_ScreenTests
 
 		// The old side bar, HUD and map panel.
 		Assert.Contains("focus: P_Angry 3", Play("button [Staff 2]", "look"));
-		Assert.Contains("using 1, attention", Play("button skill slot", "look"));
+		Play("button skill slot");
+		Assert.Equal(1, Go("P_Angry 3").GetComponent<C_AngryActions>().m_UsingSkill);
 		Assert.Contains("camera follows nothing", Play("hold Vertical 1", "look"));
 		Assert.Contains("camera follows P_Angry 3", Play("button Focus on angry", "look"));
 		Assert.Contains("gui selected \" Social \"", Play("button Social", "look"));
