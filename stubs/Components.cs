@@ -272,6 +272,7 @@ namespace UnityEngine
 		public float speed = 1;
 		public AnimationClip clip;
 		internal bool m_Playing;
+		internal bool m_EventsDue;
 	}
 
 	public class Animation : Behaviour, IEnumerable
@@ -299,11 +300,18 @@ namespace UnityEngine
 			if (s == null) return false;
 			foreach (AnimationState o in m_States) o.m_Playing = false;
 			s.m_Playing = true;
-			if (s.clip != null)
-			{
-				foreach (AnimationEvent e in s.clip.m_Events) gameObject.SendMessage(e.functionName);
-			}
+			s.m_EventsDue = s.clip != null;
 			return true;
+		}
+		// As in Unity, a clip's events are sent in the animation update after the scripts' Update, not inside Play.
+		internal void SendEvents()
+		{
+			foreach (AnimationState s in m_States.ToArray())
+			{
+				if (!s.m_EventsDue) continue;
+				s.m_EventsDue = false;
+				if (s.m_Playing) foreach (AnimationEvent e in s.clip.m_Events) gameObject.SendMessage(e.functionName);
+			}
 		}
 		public void CrossFade(string name, float fade, PlayMode mode) { Play(name, mode); }
 		public void Stop() { foreach (AnimationState s in m_States) s.m_Playing = false; }

@@ -338,6 +338,15 @@ namespace UnityEngine
 				if (Live(c.m_Owner) && Time.time >= c.m_WakeTime) Resume(c);
 			}
 
+			foreach (GameObject go in s_Objects.ToArray())
+			{
+				foreach (Component c in go.m_Components.ToArray())
+				{
+					Animation a = c as Animation;
+					if (a != null && Live(a)) a.SendEvents();
+				}
+			}
+
 			GUI.BeginFrame();
 			foreach (MonoBehaviour mb in Behaviours())
 			{
