@@ -290,6 +290,7 @@ namespace UnityEngine
 		internal bool m_Playing;
 		internal float m_Start;
 		internal bool Playing { get { return m_Playing && (clip == null || clip.length <= 0 || Time.time - m_Start < clip.length); } }
+		internal bool m_EventsDue;
 	}
 
 	public class Animation : Behaviour, IEnumerable
@@ -318,11 +319,18 @@ namespace UnityEngine
 			foreach (AnimationState o in m_States) o.m_Playing = false;
 			s.m_Playing = true;
 			s.m_Start = Time.time;
-			if (s.clip != null)
-			{
-				foreach (AnimationEvent e in s.clip.m_Events) gameObject.SendMessage(e.functionName);
-			}
+			s.m_EventsDue = s.clip != null;
 			return true;
+		}
+		// As in Unity, a clip's events are sent in the animation update after the scripts' Update, not inside Play.
+		internal void SendEvents()
+		{
+			foreach (AnimationState s in m_States.ToArray())
+			{
+				if (!s.m_EventsDue) continue;
+				s.m_EventsDue = false;
+				if (s.Playing) foreach (AnimationEvent e in s.clip.m_Events) gameObject.SendMessage(e.functionName);
+			}
 		}
 		public void CrossFade(string name, float fade, PlayMode mode) { Play(name, mode); }
 		public void Stop() { foreach (AnimationState s in m_States) s.m_Playing = false; }

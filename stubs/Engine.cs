@@ -338,6 +338,15 @@ namespace UnityEngine
 				if (Live(c.m_Owner) && Time.time >= c.m_WakeTime) Resume(c);
 			}
 
+			foreach (GameObject go in s_Objects.ToArray())
+			{
+				foreach (Component c in go.m_Components.ToArray())
+				{
+					Animation a = c as Animation;
+					if (a != null && Live(a)) a.SendEvents();
+				}
+			}
+
 			// A click's frame is drawn twice, as Unity repaints after the mouse event: what the click changed shows.
 			for (int pass = GUI.BeginFrame() ? 2 : 1; pass > 0; pass--)
 			{
