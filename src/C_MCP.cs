@@ -10,7 +10,7 @@ public class C_MCP : MonoBehaviour
 	
 	public float m_HappyUpSpeed = 0.2f;
 	public float m_HappyDownSpeed = 0.05f;
-	public float m_AttentionSpanRegenerationRate = 0.05f;
+	public float m_AttentionSpanRegenerationRate = 0.02f;
 	
 	public float m_NormalAngrySpeed = 1.5f;
 	public float m_HulkWalkSpeed = 1.0f;
