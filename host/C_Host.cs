@@ -1,6 +1,6 @@
 // The host: does Unity's part for the game and no more. It loads the scene named by its first argument
 // (default Scene_Menu), runs the player loop with a fixed step and reads typed commands from standard input:
-// wait SECONDS, press KEY, hold KEY SECONDS, click NAME, rclick NAME, tap NAME, button CAPTION, look.
+// wait SECONDS, press KEY, hold KEY SECONDS, click NAME, rclick NAME, tap NAME, button CAPTION [#N], look.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -120,9 +120,12 @@ public static class C_Host
 
 	static void GuiButton(string caption)
 	{
+		int nth = 1, hash = caption.LastIndexOf(" #");
+		if (hash > 0 && int.TryParse(caption.Substring(hash + 2), out nth)) caption = caption.Substring(0, hash).Trim();
+		else nth = 1;
 		foreach (GUIElement e in GUI.m_Drawn)
 		{
-			if ((e.kind == "Button" || e.kind == "Selected") && ((e.text ?? "").Trim() == caption || e.tooltip == caption))
+			if ((e.kind == "Button" || e.kind == "Selected") && ((e.text ?? "").Trim() == caption || (e.tooltip ?? "").Trim() == caption) && --nth == 0)
 			{
 				GUI.Click(new Vector2(e.rect.x + e.rect.width / 2, e.rect.y + e.rect.height / 2));
 				Step();
@@ -151,7 +154,7 @@ public static class C_Host
 		}
 		foreach (GUIElement e in GUI.m_Drawn)
 		{
-			if (!string.IsNullOrEmpty(e.text) && e.text.Trim() != "")
+			if ((e.text ?? "").Trim() != "" || (e.kind == "Button" && !string.IsNullOrEmpty(e.tooltip)))
 				sb.AppendLine("gui " + e.kind.ToLower() + " \"" + e.text.Replace("\n", " / ") + "\"" + (e.tooltip != null ? " (" + e.tooltip.Replace("\n", " ") + ")" : ""));
 		}
 		foreach (GameObject go in Engine.Objects)
