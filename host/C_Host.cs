@@ -150,7 +150,8 @@ public static class C_Host
 		{
 			C_Player p = C_Player.m_Instance;
 			sb.AppendLine("focus: " + (p.m_FocusAngry == null ? "none" : p.m_FocusAngry.name) + "; building: "
-				+ (p.m_FocusBuilding == null ? "none" : p.m_FocusBuilding.name));
+				+ (p.m_FocusBuilding == null ? "none" : p.m_FocusBuilding.name)
+				+ (p.m_FocusBuilding != null && p.m_FocusBuilding.renderer.sharedMaterial.mainTexture != null ? ", texture " + p.m_FocusBuilding.renderer.sharedMaterial.mainTexture.name : ""));
 		}
 		foreach (GUIElement e in GUI.m_Drawn)
 		{

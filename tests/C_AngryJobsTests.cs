@@ -161,7 +161,8 @@ public class C_AngryJobsTests
 		A(0).m_Skills[1] = 12;
 		Play("press 2", "rclick P_Building 140 at 11 15", "wait 6");
 		Assert.StartsWith("Building 140 paint", GameObject.Find("P_Building 140 at 11 15").renderer.material.mainTexture.name);
-		Play("press 2", "rclick P_Building 65 at 10 14", "wait 1");
+		Assert.Equal(12, A(0).m_UsingSkill);
+		Play("rclick P_Building 65 at 10 14", "wait 1");
 		Assert.Equal(-1, A(0).m_UsingSkill);
 		Assert.Null(GameObject.Find("P_Building 65 at 10 14").renderer.material.mainTexture);
 		A(3).m_Skills[1] = 14;
