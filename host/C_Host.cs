@@ -135,6 +135,13 @@ public static class C_Host
 		m_Out.WriteLine("no button \"" + caption + "\" is shown");
 	}
 
+	static string Props(C_AngryProps p)
+	{
+		string s = (p.m_HatProp >= 0 ? " hat " + p.m_HatProp : "") + (p.m_GlassesProp >= 0 ? " glasses " + p.m_GlassesProp : "")
+			+ (p.m_BackpackProp >= 0 ? " backpack " + p.m_BackpackProp : "") + (p.m_GloveProp >= 0 ? " glove " + p.m_GloveProp : "");
+		return s == "" ? "" : ", wears" + s;
+	}
+
 	// The screen as text: scene, what the camera follows, the texts shown and the town's people.
 	public static string Look()
 	{
@@ -176,7 +183,7 @@ public static class C_Host
 				string state = a.m_InsideBuilding ? "inside a building" : a.m_Asleep ? "asleep" : a.m_FugueState ? "sulking" : "awake";
 				sb.AppendLine(go.name + " (archetype " + a.m_Archetype + ") at " + Place(go.transform.position) + ", " + state
 					+ ", skills " + string.Join(" ", a.m_Skills) + ", using " + a.m_UsingSkill + ", attention " + a.m_AttentionSpan.ToString("0.00")
-					+ ", happiness " + a.m_Happiness.ToString("0.00") + (a.m_PlayerFocus ? ", focused" : ""));
+					+ ", happiness " + a.m_Happiness.ToString("0.00") + (a.m_PlayerFocus ? ", focused" : "") + Props(go.GetComponent<C_AngryProps>()));
 			}
 			C_AngryHulk h = go.GetComponent<C_AngryHulk>();
 			if (h != null)
