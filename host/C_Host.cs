@@ -1,7 +1,7 @@
 // The host: does Unity's part for the game and no more. It loads the scene named by its first argument
 // (default Scene_Menu), runs the player loop with a fixed step and reads typed commands from standard input:
 // wait SECONDS, press KEY, hold KEY SECONDS [to X Y], mouse X Y, click NAME, rclick NAME, tap NAME, hover NAME,
-// button CAPTION, look.
+// button CAPTION [#N], look.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -157,9 +157,12 @@ public static class C_Host
 
 	static void GuiButton(string caption)
 	{
+		int nth = 1, hash = caption.LastIndexOf(" #");
+		if (hash > 0 && int.TryParse(caption.Substring(hash + 2), out nth)) caption = caption.Substring(0, hash).Trim();
+		else nth = 1;
 		foreach (GUIElement e in GUI.m_Drawn)
 		{
-			if ((e.kind == "Button" || e.kind == "Selected") && ((e.text ?? "").Trim() == caption || (e.tooltip ?? "").Trim() == caption))
+			if ((e.kind == "Button" || e.kind == "Selected") && ((e.text ?? "").Trim() == caption || (e.tooltip ?? "").Trim() == caption) && --nth == 0)
 			{
 				GUI.Click(new Vector2(e.rect.x + e.rect.width / 2, e.rect.y + e.rect.height / 2));
 				Step();
@@ -167,6 +170,13 @@ public static class C_Host
 			}
 		}
 		m_Out.WriteLine("no button \"" + caption + "\" is shown");
+	}
+
+	static string Props(C_AngryProps p)
+	{
+		string s = (p.m_HatProp >= 0 ? " hat " + p.m_HatProp : "") + (p.m_GlassesProp >= 0 ? " glasses " + p.m_GlassesProp : "")
+			+ (p.m_BackpackProp >= 0 ? " backpack " + p.m_BackpackProp : "") + (p.m_GloveProp >= 0 ? " glove " + p.m_GloveProp : "");
+		return s == "" ? "" : ", wears" + s;
 	}
 
 	// The screen as text: scene, what the camera follows, the texts shown and the town's people.
@@ -189,11 +199,12 @@ public static class C_Host
 		{
 			C_Player p = C_Player.m_Instance;
 			sb.AppendLine("focus: " + (p.m_FocusAngry == null ? "none" : p.m_FocusAngry.name) + "; building: "
-				+ (p.m_FocusBuilding == null ? "none" : p.m_FocusBuilding.name));
+				+ (p.m_FocusBuilding == null ? "none" : p.m_FocusBuilding.name)
+				+ (p.m_FocusBuilding != null && p.m_FocusBuilding.renderer.sharedMaterial.mainTexture != null ? ", texture " + p.m_FocusBuilding.renderer.sharedMaterial.mainTexture.name : ""));
 		}
 		foreach (GUIElement e in GUI.m_Drawn)
 		{
-			if (!string.IsNullOrEmpty(e.text) && e.text.Trim() != "")
+			if ((e.text ?? "").Trim() != "" || (e.kind == "Button" && !string.IsNullOrEmpty(e.tooltip)))
 				sb.AppendLine("gui " + e.kind.ToLower() + " \"" + e.text.Replace("\n", " / ") + "\"" + (e.tooltip != null ? " (" + e.tooltip.Replace("\n", " ") + ")" : ""));
 		}
 		foreach (GameObject go in Engine.Objects)
@@ -222,7 +233,7 @@ public static class C_Host
 				string state = a.m_InsideBuilding ? "inside a building" : a.m_Asleep ? "asleep" : a.m_FugueState ? "sulking" : "awake";
 				sb.AppendLine(go.name + " (archetype " + a.m_Archetype + ") at " + Place(go.transform.position) + ", " + state
 					+ ", skills " + string.Join(" ", a.m_Skills) + ", using " + a.m_UsingSkill + ", attention " + a.m_AttentionSpan.ToString("0.00")
-					+ ", happiness " + a.m_Happiness.ToString("0.00") + (a.m_PlayerFocus ? ", focused" : ""));
+					+ ", happiness " + a.m_Happiness.ToString("0.00") + (a.m_PlayerFocus ? ", focused" : "") + Props(go.GetComponent<C_AngryProps>()));
 			}
 			C_AngryHulk h = go.GetComponent<C_AngryHulk>();
 			if (h != null)
