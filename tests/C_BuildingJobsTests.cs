@@ -10,12 +10,17 @@ public class C_BuildingJobsTests
 	static C_BuildingStaffable Staffable(int x, int z) { return At(x, z).GetComponent<C_BuildingStaffable>(); }
 	static C_AngryActions Angry(string name) { return GameObject.Find(name).GetComponent<C_AngryActions>(); }
 
-	// The social Angry sweeps the ruined 2x2 site 205 at (16,15) (options 1 and 7) and the site is selected.
+	// Attention built up and the camera zoomed out, the social Angry sweeps the ruined 2x2 site 205 at (16,15)
+	// (options 1 and 7) and the site is selected.
 	static string SweepSite()
 	{
 		C_TestGame.Start("Scene_Game");
-		return C_TestGame.Play("click P_Angry 2", "press 1", "rclick P_Building 130 at 16 15", "wait 5", "click " + Site, "wait 0.1");
+		return C_TestGame.Play("wait 15", "hold zoom out 1", "click P_Angry 2", "wait 1", "press 1", "rclick P_Building 130 at 16 15", "wait 5",
+			"click " + Site, "wait 0.1");
 	}
+
+	// Selects an Angry, lets the camera settle on it and sends it to the site.
+	static string Staff(int angry, string wait) { return C_TestGame.Play("click P_Angry " + angry, "wait 1", "rclick " + Site, "wait " + wait); }
 
 	[Fact]
 	public void SiteSweptChosenAndStaffed_BecomesSkillBuildingThatPutsOutItsBook()
@@ -35,9 +40,9 @@ public class C_BuildingJobsTests
 		Assert.Equal(1, s.m_StaffRequirements[0].m_Archetype);
 		Assert.Equal(1, s.m_StaffRequirements[1].m_Archetype);
 
-		C_TestGame.Play("click P_Angry 1", "rclick " + Site, "wait 4");
+		Staff(1, "4");
 		Assert.True(Angry("P_Angry 1").m_InsideBuilding);
-		string built = C_TestGame.Play("click P_Angry 0", "rclick " + Site, "wait 8");
+		string built = Staff(0, "8");
 		Assert.Contains("emote \"People!\"", built);
 		Assert.Equal(2, built.Split("emote \"I'm new!\"").Length - 1);
 		Assert.Equal(176, At(16, 15).GetComponent<C_BuildingInfo>().m_BuildingID);
@@ -62,7 +67,7 @@ public class C_BuildingJobsTests
 		C_TestGame.Play("button Select2");
 		C_BuildingStaffable s = Staffable(16, 15);
 		Assert.Equal(179, s.m_TargetBuilding);
-		C_TestGame.Play("click P_Angry 3", "rclick " + Site, "wait 3");
+		Staff(3, "3");
 		string panel = C_TestGame.Play("click " + Site, "wait 0.1", "look");
 		Assert.True(Angry("P_Angry 3").m_InsideBuilding);
 		Assert.Contains("control Build-Button1 state 5", panel);
@@ -73,7 +78,7 @@ public class C_BuildingJobsTests
 		Assert.Null(s.m_StaffTeam[0]);
 		Assert.Contains("control Build-Button1 state 2", panel);
 
-		C_TestGame.Play("click P_Angry 1", "rclick " + Site, "wait 5");
+		Staff(1, "5");
 		Assert.True(Angry("P_Angry 1").m_InsideBuilding);
 		panel = C_TestGame.Play("tap Build-Cancel", "wait 0.1", "look");
 		Assert.False(Angry("P_Angry 1").m_InsideBuilding);
@@ -87,10 +92,12 @@ public class C_BuildingJobsTests
 	{
 		SweepSite();
 		// The art gallery wants two art Angries: the physical one stays out.
-		C_TestGame.Play("tap Build-Choose-Top", "click P_Angry 3", "rclick " + Site, "wait 3");
+		C_TestGame.Play("tap Build-Choose-Top");
+		Staff(3, "3");
 		Assert.False(Angry("P_Angry 3").m_InsideBuilding);
 		// Cancelled, the site keeps its old slots but takes nobody, art Angries included.
-		C_TestGame.Play("click " + Site, "tap Build-Cancel", "click P_Angry 1", "rclick " + Site, "wait 5");
+		C_TestGame.Play("click " + Site, "tap Build-Cancel");
+		Staff(1, "5");
 		Assert.False(Angry("P_Angry 1").m_InsideBuilding);
 		Assert.Null(Staffable(16, 15).m_StaffTeam[0]);
 	}
@@ -99,13 +106,14 @@ public class C_BuildingJobsTests
 	public void TowerPartSweptAndStaffed_CompletesMap1()
 	{
 		C_TestGame.Start("Scene_Game");
-		Assert.Contains("emote \"FIXED!\"", C_TestGame.Play("click P_Angry 1", "press 1", "rclick P_Building 240 at 13 21", "wait 16"));
+		Assert.Contains("emote \"FIXED!\"", C_TestGame.Play("wait 15", "hold zoom out 1", "click P_Angry 1", "wait 1", "press 1", "rclick P_Building 240 at 13 21", "wait 16"));
 		C_BuildingStaffable s = Staffable(13, 21);
 		Assert.Equal(241, s.GetComponent<C_BuildingInfo>().m_BuildingID);
 		Assert.Equal(4, s.m_StaffSize);
 
-		string won = C_TestGame.Play("click P_Angry 1", "rclick P_Building 241 at 13 21", "click P_Angry 0", "rclick P_Building 241 at 13 21",
-			"click P_Angry 2", "rclick P_Building 241 at 13 21", "click P_Angry 3", "rclick P_Building 241 at 13 21", "wait 10");
+		string won = "";
+		foreach (int i in new int[] { 1, 0, 2, 3 }) won += C_TestGame.Play("click P_Angry " + i, "wait 1", "rclick P_Building 241 at 13 21");
+		won += C_TestGame.Play("wait 10");
 		Assert.Contains("emote \"People!\"", won);
 		Assert.Equal(242, At(13, 21).GetComponent<C_BuildingInfo>().m_BuildingID);
 		Assert.True(C_Camera.m_Instance.m_VictorySpin > 0);

@@ -93,7 +93,7 @@ public class C_ScreenTests
 	public void SelectedBuildingShowsItsDescriptionSkillHintAndChoices()
 	{
 		C_TestGame.Start("Scene_Game");
-		string s = Play("wait 1", "click P_Building 162 at 25 15", "look");
+		string s = Play("wait 1", "hold Horizontal 2", "click P_Building 162 at 25 15", "look");
 		Assert.Contains("text Build-Panel-Text: \"GRUMPY GUY", s);
 		Assert.Contains("control Skill-Needed state 10", s);
 		Assert.Contains("text Hint-Text: \"Hint:", s);
@@ -105,8 +105,9 @@ public class C_ScreenTests
 		Assert.DoesNotContain("[Tooltip arrow", s);
 		Assert.Contains("gui label \"GRUMPY GUY", Play("button show", "wait 0.1", "look"));
 
-		// The old building panel: a cleaned 2x2 site offers its two choices.
-		s = Play("click P_Angry 1", "press 1", "rclick P_Building 130 at 16 15", "wait 12", "click P_Building 131 at 16 15", "look");
+		// The old building panel: a cleaned 2x2 site offers its two choices (swept once the Angry has attention).
+		s = Play("wait 15", "hold zoom out 1", "click P_Angry 1", "wait 1", "press 1", "rclick P_Building 130 at 16 15", "wait 12",
+			"click P_Building 131 at 16 15", "look");
 		Assert.Contains("gui label \"BUILD CHOICE POPUP\"", s);
 		Assert.Contains("Option 1 / 1-ART+art", s);
 		s = Play("button Select1", "wait 0.1", "look");
@@ -150,7 +151,7 @@ public class C_ScreenTests
 	{
 		C_TestGame.Start("Scene_Game");
 		Audio.m_Log.Clear();
-		string s = Play("wait 3.5", "click P_Angry 1", "click P_Angry 0");
+		string s = Play("wait 3.5", "click P_Angry 1", "wait 0.5", "click P_Angry 0");
 		Assert.Single(s.Split("emote \"Hello\"")[1..]);
 		GameObject hello = Go("P_TextEmoteManager").transform.Find("P_Emote Hello").gameObject;
 		float y = hello.transform.position.y;
