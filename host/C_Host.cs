@@ -122,6 +122,7 @@ public static class C_Host
 		if (box != null) target = go.transform.TransformPoint(box.center);
 		Vector3 screen = cam.GetComponent<Camera>().WorldToScreenPoint(target);
 		if (screen.z <= 0) { m_Out.WriteLine(name + " is behind the camera"); return; }
+		if (screen.x < 0 || screen.x > Screen.width || screen.y < 0 || screen.y > Screen.height) { m_Out.WriteLine(name + " is off the screen"); return; }
 		Input.mousePosition = new Vector3(screen.x, screen.y, 0);
 		Input.Press(button);
 		Step();
