@@ -19,7 +19,7 @@ public class C_HulkCatTests
 		for (int i = 0; i < before.Length; i++) before[i] = Tile(i % map.m_MapWidth, i / map.m_MapWidth);
 		int score = map.m_CurrentScore;
 		C_AngryHulk hulk = GameObject.Find("P_AngryHulk").GetComponent<C_AngryHulk>();
-		Assert.Equal(3, map.m_AngryHulkSpots.Length);
+		Assert.Equal(3, map.m_AngryHulkSpots2.Length);
 		Audio.m_Log.Clear();
 		string o = "";
 		bool grumbled = false, atSpot = false, smashing = false;
@@ -28,8 +28,8 @@ public class C_HulkCatTests
 		{
 			o += C_TestGame.Play("wait 0.05");
 			Vector3 p = hulk.transform.position;
-			Assert.Contains(hulk.m_TargetPosition, map.m_AngryHulkSpots);
-			foreach (Vector3 s in map.m_AngryHulkSpots) atSpot |= Vector3.Distance(new Vector3(p.x, s.y, p.z), s) < 0.4f;
+			Assert.Contains(hulk.m_TargetPosition, map.m_AngryHulkSpots2);
+			foreach (Vector3 s in map.m_AngryHulkSpots2) atSpot |= Vector3.Distance(new Vector3(p.x, s.y, p.z), s) < 0.4f;
 			if (smashing && hulk.m_TrashingTime > 0) Assert.Equal(last, p);
 			smashing = hulk.m_TrashingTime > 0;
 			last = p;
@@ -53,7 +53,7 @@ public class C_HulkCatTests
 	}
 
 	[Fact]
-	public void TeaDistractsHulkThatDrinksAndBecomesSocialAngry()
+	public void TeaDistractsHulkThatDrinksAndBecomesPhysicalAngry()
 	{
 		C_TestGame.Start("Scene_Game");
 		GameObject hulk = GameObject.Find("P_AngryHulk");
@@ -86,7 +86,7 @@ public class C_HulkCatTests
 		Assert.True(hulk == null, "the hulk is still there");
 		Assert.Equal(count + 1, C_AngryManager.m_Instance.m_AngryList.Count);
 		GameObject born = C_AngryManager.m_Instance.m_AngryList[count];
-		Assert.Equal(2, born.GetComponent<C_AngryActions>().m_Archetype);
+		Assert.Equal(3, born.GetComponent<C_AngryActions>().m_Archetype);
 		Assert.True(Vector3.Distance(place, born.transform.position) < 1);
 		Assert.Contains("emote \"Hello\"", C_TestGame.Play("click " + born.name));
 	}

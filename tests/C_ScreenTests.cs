@@ -126,7 +126,7 @@ public class C_ScreenTests
 		Assert.Equal(a0.m_AttentionSpan * 2.6f, Go("SkillBar-Meter").transform.localScale.x, 1);
 		Assert.Contains("control P_SidebarIcon 0 state 3, mark 1", s);
 		Assert.Contains("control P_SidebarIcon 2 state 4, mark 2", s);
-		Assert.Contains("control P_SidebarIcon 4 state 2, mark 2", s);
+		Assert.Contains("control P_SidebarIcon 4 state 1, mark 2", s);
 		Assert.Contains("control P_SidebarIcon 2 state 4, mark 0", Play("hover P_SidebarIcon 2", "look"));
 		Assert.Contains("control P_SidebarIcon 2 state 4, mark 2", Play("mouse 500 300", "look"));
 
