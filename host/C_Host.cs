@@ -232,7 +232,10 @@ public static class C_Host
 			if (a != null)
 			{
 				string state = a.m_InsideBuilding ? "inside a building" : a.m_Asleep ? "asleep" : a.m_FugueState ? "sulking" : "awake";
-				sb.AppendLine(go.name + " (archetype " + a.m_Archetype + ") at " + Place(go.transform.position) + ", " + state
+				string anim = "";
+				foreach (AnimationState s in a.m_pC_AngryAnim.m_pModel.animation) if (a.m_pC_AngryAnim.m_pModel.animation.IsPlaying(s.name)) anim = ", playing " + s.name;
+				sb.AppendLine(go.name + " (archetype " + a.m_Archetype + ") at " + Place(go.transform.position) + ", " + state + anim
+					+ ", speed " + a.m_pC_AngryMover.m_NormalAngrySpeed.ToString("0.0", CultureInfo.InvariantCulture)
 					+ ", skills " + string.Join(" ", a.m_Skills) + ", using " + a.m_UsingSkill + ", attention " + a.m_AttentionSpan.ToString("0.00")
 					+ ", happiness " + a.m_Happiness.ToString("0.00") + (a.m_PlayerFocus ? ", focused" : "") + Props(go.GetComponent<C_AngryProps>()));
 			}
