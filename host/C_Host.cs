@@ -37,10 +37,12 @@ public static class C_Host
 	static void Step()
 	{
 		Engine.Step();
-		foreach (GameObject go in Engine.Objects)
+		if (C_TextEmoteManager.m_Instance == null) return;
+		foreach (Transform t in C_TextEmoteManager.m_Instance.transform)
 		{
+			GameObject go = t.gameObject;
 			C_TextEmote e = go.GetComponent<C_TextEmote>();
-			if (e == null || !s_SeenEmotes.Add(go)) continue;
+			if (!s_SeenEmotes.Add(go)) continue;
 			m_Out.WriteLine("  " + Time.time.ToString("0.00") + "s emote \"" + go.GetComponent<TextMesh>().text + "\" at " + Place(go.transform.position)
 				+ (e.m_Icon >= 0 ? " with skill icon " + e.m_Icon : ""));
 		}
@@ -128,11 +130,18 @@ public static class C_Host
 		Step();
 	}
 
-	static void Tap(string name)
+	static AutoSpriteControlBase Control(string name)
 	{
 		GameObject go = GameObject.Find(name);
 		AutoSpriteControlBase control = go == null ? null : go.GetComponent<AutoSpriteControlBase>();
-		if (control == null) { m_Out.WriteLine("no control called " + name + " is shown"); return; }
+		if (control == null) m_Out.WriteLine("no control called " + name + " is shown");
+		return control;
+	}
+
+	static void Tap(string name)
+	{
+		AutoSpriteControlBase control = Control(name);
+		if (control == null) return;
 		Input.Press("Fire1");
 		UIManager.Tap(control);
 		Step();
@@ -141,9 +150,8 @@ public static class C_Host
 	// The pointer moves onto an EZ GUI control (MOVE) and off the one it was over (MOVE_OFF).
 	static void Hover(string name)
 	{
-		GameObject go = GameObject.Find(name);
-		AutoSpriteControlBase control = go == null ? null : go.GetComponent<AutoSpriteControlBase>();
-		if (control == null) { m_Out.WriteLine("no control called " + name + " is shown"); return; }
+		AutoSpriteControlBase control = Control(name);
+		if (control == null) return;
 		Pointer(control);
 		Step();
 	}
@@ -180,23 +188,31 @@ public static class C_Host
 		return s == "" ? "" : ", wears" + s;
 	}
 
+	// The state that the model's animation plays, or "".
+	static string Playing(GameObject model)
+	{
+		foreach (AnimationState s in model.animation) if (model.animation.IsPlaying(s.name)) return s.name;
+		return "";
+	}
+
 	// The screen as text: scene, what the camera follows, the texts shown and the town's people.
 	public static string Look()
 	{
 		StringBuilder sb = new StringBuilder();
 		sb.AppendLine("scene " + Engine.m_LoadedScene + " at " + Time.time.ToString("0.00") + "s");
-		if (C_Camera.m_Instance != null && Engine.m_LoadedScene == "Scene_Game")
+		bool game = Engine.m_LoadedScene == "Scene_Game";
+		if (C_Camera.m_Instance != null && game)
 		{
 			C_Camera c = C_Camera.m_Instance;
 			sb.AppendLine("camera follows " + (c.m_TargetObject == null ? "nothing" : c.m_TargetObject.name) + ", looking at "
 				+ Place(c.m_LastFocusPos) + " from " + c.m_CameraDistance.ToString("0.0") + " away, turned " + c.m_ViewAngle.x.ToString("0") + " degrees");
 		}
-		if (C_CrossHair.m_Instance != null && Engine.m_LoadedScene == "Scene_Game")
+		if (C_CrossHair.m_Instance != null && game)
 		{
 			Vector3 c = C_CrossHair.m_Instance.m_pCamera.WorldToScreenPoint(C_CrossHair.m_Instance.transform.position);
 			sb.AppendLine("crosshair at " + c.x.ToString("0", CultureInfo.InvariantCulture) + " " + c.y.ToString("0", CultureInfo.InvariantCulture));
 		}
-		if (C_Player.m_Instance != null && Engine.m_LoadedScene == "Scene_Game")
+		if (C_Player.m_Instance != null && game)
 		{
 			C_Player p = C_Player.m_Instance;
 			sb.AppendLine("focus: " + (p.m_FocusAngry == null ? "none" : p.m_FocusAngry.name) + "; building: "
@@ -232,9 +248,8 @@ public static class C_Host
 			if (a != null)
 			{
 				string state = a.m_InsideBuilding ? "inside a building" : a.m_Asleep ? "asleep" : a.m_FugueState ? "sulking" : "awake";
-				string anim = "";
-				foreach (AnimationState s in a.m_pC_AngryAnim.m_pModel.animation) if (a.m_pC_AngryAnim.m_pModel.animation.IsPlaying(s.name)) anim = ", playing " + s.name;
-				sb.AppendLine(go.name + " (archetype " + a.m_Archetype + ") at " + Place(go.transform.position) + ", " + state + anim
+				string anim = Playing(a.m_pC_AngryAnim.m_pModel);
+				sb.AppendLine(go.name + " (archetype " + a.m_Archetype + ") at " + Place(go.transform.position) + ", " + state + (anim == "" ? "" : ", playing " + anim)
 					+ ", speed " + a.m_pC_AngryMover.m_NormalAngrySpeed.ToString("0.0", CultureInfo.InvariantCulture)
 					+ ", skills " + string.Join(" ", a.m_Skills) + ", using " + a.m_UsingSkill + ", attention " + a.m_AttentionSpan.ToString("0.00")
 					+ ", happiness " + a.m_Happiness.ToString("0.00") + (a.m_PlayerFocus ? ", focused" : "") + Props(go.GetComponent<C_AngryProps>()));
@@ -248,12 +263,11 @@ public static class C_Host
 			C_AngryCat cat = go.GetComponent<C_AngryCat>();
 			if (cat != null)
 			{
-				string anim = "";
-				foreach (AnimationState s in go.transform.Find("CatFix1").gameObject.animation) if (go.transform.Find("CatFix1").gameObject.animation.IsPlaying(s.name)) anim = s.name;
+				string anim = Playing(go.transform.Find("CatFix1").gameObject);
 				sb.AppendLine(go.name + " at " + Place(go.transform.position) + ", " + (anim == "" ? "still" : anim));
 			}
 		}
-		if (C_Map.m_Instance != null && Engine.m_LoadedScene == "Scene_Game")
+		if (C_Map.m_Instance != null && game)
 		{
 			sb.AppendLine("map " + C_Map.m_Instance.m_MapNumber + ": score " + C_Map.m_Instance.m_CurrentScore + " of " + C_Map.m_Instance.m_PossibleScore);
 		}

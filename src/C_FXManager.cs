@@ -14,14 +14,8 @@ public class C_FXManager : MonoBehaviour
 	
 	public void AddFx(Vector3 pos, int type, float scale)
 	{
-		if (m_FxPrefabs == null || type < 0 || type >= m_FxPrefabs.Length || m_FxPrefabs[type] == null)
-		{
-			return;
-		}
-		
 		GameObject go = Instantiate(m_FxPrefabs[type], pos, Quaternion.identity) as GameObject;
 		go.transform.parent = transform;
-		go.transform.position = pos;
 		go.transform.localScale = m_FxPrefabs[type].transform.localScale * scale;
 		go.name = "P_Fx " + type;
 		

@@ -10,23 +10,11 @@ public class C_GlobalSoundManager : MonoBehaviour
 	void Awake()
 	{
 		m_Instance = this;
-		
-		if (m_AudioSource == null)
-		{
-			m_AudioSource = GetComponent<AudioSource>();
-		}
-		if (m_AudioSource == null)
-		{
-			m_AudioSource = gameObject.AddComponent<AudioSource>();
-		}
+		m_AudioSource = GetComponent<AudioSource>();
 	}
 	
 	AudioSource GetPrefabSource(int i)
 	{
-		if (m_SoundPrefabs == null || i < 0 || i >= m_SoundPrefabs.Length || m_SoundPrefabs[i] == null)
-		{
-			return null;
-		}
 		return m_SoundPrefabs[i].GetComponent<AudioSource>();
 	}
 	
@@ -44,10 +32,6 @@ public class C_GlobalSoundManager : MonoBehaviour
 	public void Play(int i)
 	{
 		AudioSource source = GetPrefabSource(i);
-		if (source == null || source.clip == null)
-		{
-			return;
-		}
 		
 		m_AudioSource.volume = GetVolume(i, source);
 		m_AudioSource.PlayOneShot(source.clip);
@@ -56,14 +40,9 @@ public class C_GlobalSoundManager : MonoBehaviour
 	public void PlayInSpace(int i, Vector3 pos)
 	{
 		AudioSource source = GetPrefabSource(i);
-		if (source == null || source.clip == null)
-		{
-			return;
-		}
 		
 		GameObject go = Instantiate(m_SoundPrefabs[i], pos, Quaternion.identity) as GameObject;
 		go.transform.parent = transform;
-		go.transform.position = pos;
 		go.name = "P_Sound " + i;
 		
 		AudioSource player = go.GetComponent<AudioSource>();

@@ -52,52 +52,39 @@ namespace UnityEngine
 			else Call(c, "Awake");
 		}
 
-		static MethodInfo Method(Type t, string name)
+		// The method of that name taking that many arguments, public or not, found up the type's bases.
+		static MethodInfo Method(Type t, string name, int args)
 		{
 			Dictionary<string, MethodInfo> d;
 			if (!s_Methods.TryGetValue(t, out d)) s_Methods[t] = d = new Dictionary<string, MethodInfo>();
 			MethodInfo m;
-			if (!d.TryGetValue(name, out m))
+			string key = name + "/" + args;
+			if (!d.TryGetValue(key, out m))
 			{
 				for (Type b = t; b != null && m == null; b = b.BaseType)
 				{
 					foreach (MethodInfo mi in b.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
-						if (mi.Name == name && mi.GetParameters().Length == 0) { m = mi; break; }
+						if (mi.Name == name && mi.GetParameters().Length == args) { m = mi; break; }
 					}
 				}
-				d[name] = m;
+				d[key] = m;
 			}
 			return m;
 		}
 
-		static void Call(Component c, string name)
+		static void Call(Component c, string name, object[] args = null)
 		{
 			if (!(c is MonoBehaviour)) return;
-			MethodInfo m = Method(c.GetType(), name);
+			MethodInfo m = Method(c.GetType(), name, args == null ? 0 : args.Length);
 			if (m == null) return;
-			try { m.Invoke(c, null); }
+			try { m.Invoke(c, args); }
 			catch (TargetInvocationException e) { Debug.Log("Exception in " + c.GetType().Name + "." + name + ": " + e.InnerException); }
 		}
 
 		internal static void Send(GameObject go, string name, object[] args, bool children)
 		{
-			foreach (Component c in go.m_Components.ToArray())
-			{
-				if (!(c is MonoBehaviour)) continue;
-				for (Type b = c.GetType(); b != null; b = b.BaseType)
-				{
-					MethodInfo found = null;
-					foreach (MethodInfo mi in b.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					{
-						if (mi.Name == name && mi.GetParameters().Length == (args == null ? 0 : args.Length)) { found = mi; break; }
-					}
-					if (found == null) continue;
-					try { found.Invoke(c, args); }
-					catch (TargetInvocationException e) { Debug.Log("Exception in " + c.GetType().Name + "." + name + ": " + e.InnerException); }
-					break;
-				}
-			}
+			foreach (Component c in go.m_Components.ToArray()) Call(c, name, args);
 			if (children)
 			{
 				foreach (Transform t in go.transform.m_Children.ToArray()) Send(t.gameObject, name, args, true);
@@ -157,7 +144,6 @@ namespace UnityEngine
 				if (kv.Key is Component) CopyFields(kv.Key, kv.Value, kv.Key.GetType(), map);
 			}
 			copy.name = src.name + "(Clone)";
-			copy.transform.localScale = src.transform.localScale;
 			if (place != null) place(copy);
 			foreach (Component c in AllComponents(copy)) Call(c, "Awake");
 			return map[original];
@@ -314,20 +300,16 @@ namespace UnityEngine
 			while (again)
 			{
 				again = false;
-				foreach (GameObject go in s_Objects.ToArray())
+				foreach (MonoBehaviour mb in All<MonoBehaviour>())
 				{
-					foreach (Component c in go.m_Components.ToArray())
-					{
-						MonoBehaviour mb = c as MonoBehaviour;
-						if (mb == null || mb.m_Started || !Live(mb)) continue;
-						mb.m_Started = true;
-						again = true;
-						Call(mb, "Start");
-					}
+					if (mb.m_Started || !Live(mb)) continue;
+					mb.m_Started = true;
+					again = true;
+					Call(mb, "Start");
 				}
 			}
 
-			foreach (MonoBehaviour mb in Behaviours())
+			foreach (MonoBehaviour mb in All<MonoBehaviour>())
 			{
 				if (mb.m_Started && Live(mb)) Call(mb, "Update");
 			}
@@ -338,20 +320,17 @@ namespace UnityEngine
 				if (Live(c.m_Owner) && Time.time >= c.m_WakeTime) Resume(c);
 			}
 
-			foreach (GameObject go in s_Objects.ToArray())
+			foreach (Animation a in All<Animation>())
 			{
-				foreach (Component c in go.m_Components.ToArray())
-				{
-					Animation a = c as Animation;
-					if (a != null && Live(a)) a.SendEvents();
-				}
+				if (Live(a)) a.SendEvents();
 			}
 
 			// A click's frame is drawn twice, as Unity repaints after the mouse event: what the click changed shows.
-			for (int pass = GUI.BeginFrame() ? 2 : 1; pass > 0; pass--)
+			int passes = GUI.BeginFrame() ? 2 : 1;
+			for (int pass = 0; pass < passes; pass++)
 			{
-				if (pass == 1) GUI.BeginFrame();
-				foreach (MonoBehaviour mb in Behaviours())
+				if (pass > 0) GUI.BeginFrame();
+				foreach (MonoBehaviour mb in All<MonoBehaviour>())
 				{
 					if (mb.m_Started && Live(mb)) Call(mb, "OnGUI");
 				}
@@ -370,14 +349,15 @@ namespace UnityEngine
 			if (s_PendingLevel != null) Load(s_PendingLevel);
 		}
 
-		static List<MonoBehaviour> Behaviours()
+		// The scene's components of that type, as they stand now.
+		static List<T> All<T>() where T : Component
 		{
-			List<MonoBehaviour> list = new List<MonoBehaviour>();
+			List<T> list = new List<T>();
 			foreach (GameObject go in s_Objects.ToArray())
 			{
 				foreach (Component c in go.m_Components)
 				{
-					if (c is MonoBehaviour) list.Add((MonoBehaviour)c);
+					if (c is T) list.Add((T)c);
 				}
 			}
 			return list;
