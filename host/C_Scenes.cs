@@ -106,7 +106,7 @@ public static class C_Scenes
 			GameObject cut = Obj("CutOut" + i, map.transform);
 			Rend(cut, Mat("CutOut" + i));
 			cut.transform.position = new Vector3(i * 2, 0, 0);
-			Ui<UIButton>("Area", cut.transform);
+			Ui<UIButton>("Area", cut.transform).gameObject.AddComponent<C_GUI_LevelButton>().m_Level = i;
 			GameObject score = Obj("score", cut.transform);
 			Rend(score, Mat("score"));
 			GameObject st = Obj("SpriteText", score.transform);

@@ -203,6 +203,14 @@ public class C_Camera : MonoBehaviour {
 		}
 		if(m_VictorySpin < 10)
 		{
+			C_Persist p = C_Persist.m_Instance;
+			if(p != null)
+			{
+				int level = C_Map.m_Instance.m_MapNumber;
+				p.m_PlayerData.scores[level] = p.m_PercentComplete;
+				if(C_MCP.m_Instance.m_LevelCompleteReq[level+1] > 0) p.m_PlayerData.locked[level+1] = 0;
+				p.SavePlayer();
+			}
 			Application.LoadLevel("Scene_LevelComplete");
 		}
 	}

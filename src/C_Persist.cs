@@ -78,6 +78,7 @@ public class C_Persist : MonoBehaviour {
 		Debug.Log("Path is "+_FileLocation);	
 		
 		LoadScores();
+		LoadPlayer();
 	}
  
 	void Update() {

@@ -5,17 +5,14 @@ using Xunit;
 // The menu scene (saves, music, intro movie), the level map, and the public calls no scene joins.
 public class C_MenuSavesTests
 {
-	// Starts the menu, then points the saves at a copy of the data folder (never the tracked file).
+	// Starts the menu on its copy of the data folder, with a name of its own in the scores.
 	static string MenuOnCopy()
 	{
 		C_TestGame.Start("Scene_Menu");
-		string dir = Path.Combine(Path.GetTempPath(), "fc-saves-" + System.Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(Path.Combine(dir, "SaveFiles"));
-		File.Copy(Path.Combine(Application.dataPath, "SaveFiles", "Scores.xml"), Path.Combine(dir, "SaveFiles", "Scores.xml"));
-		File.WriteAllText(Path.Combine(dir, "SaveFiles", "Scores.xml"), File.ReadAllText(Path.Combine(dir, "SaveFiles", "Scores.xml")).Replace("Player 3", "Ann"));
-		Application.dataPath = dir;
+		string saves = Path.Combine(Application.dataPath, "SaveFiles");
+		File.WriteAllText(Path.Combine(saves, "Scores.xml"), File.ReadAllText(Path.Combine(saves, "Scores.xml")).Replace("Player 3", "Ann"));
 		C_Persist.m_Instance.Init();
-		return Path.Combine(dir, "SaveFiles");
+		return saves;
 	}
 
 	[Fact]
@@ -44,7 +41,6 @@ public class C_MenuSavesTests
 		C_TestGame.Play("button random Unlock");
 		Assert.Contains(0, p.m_PlayerData.locked[1..]);
 		Assert.Contains(1, p.m_PlayerData.locked);
-		Directory.Delete(Path.GetDirectoryName(saves), true);
 	}
 
 	[Fact]
@@ -63,7 +59,6 @@ public class C_MenuSavesTests
 		p.LoadPlayer();
 		Assert.Equal(55, p.m_PlayerData.scores[2]);
 		Assert.Equal("Zed", p.m_PlayerData.name);
-		Directory.Delete(Path.GetDirectoryName(saves), true);
 	}
 
 	[Fact]
@@ -92,6 +87,23 @@ public class C_MenuSavesTests
 		p.m_PlayerData.locked[1] = 1;
 		Assert.DoesNotContain("40 %", C_TestGame.Play("wait 0.1", "look"));
 		Assert.Same(map.m_CutOuts[0], map.m_NextLevel);
+	}
+
+	[Fact]
+	public void LevelMap_AWonLevelIsSavedOpensTheNextWhoseAreaPlaysIt()
+	{
+		C_TestGame.Start("Scene_Menu");
+		string look = C_TestGame.Play("wait 6", "press escape", "wait 1", "press 1", "rclick P_Building 137 at 14 16", "wait 40", "look");
+		int won = C_Persist.m_Instance.m_PercentComplete;
+		Assert.Contains("scene Scene_LevelComplete", look);
+		Assert.Contains("text SpriteText: \"" + won + " %\"", look);
+		Assert.Contains("text SpriteText: \"0 %\"", look);
+		Assert.Contains("map 1:", C_TestGame.Play("tap CutOut1/Area", "wait 0.1", "look"));
+		// A new start reads the progress back.
+		C_Host.Start("Scene_Menu");
+		C_TestGame.Play("wait 0.1");
+		Assert.Equal(won, C_Persist.m_Instance.m_PlayerData.scores[0]);
+		Assert.Equal(new int[] { 0, 0, 1 }, C_Persist.m_Instance.m_PlayerData.locked[0..3]);
 	}
 
 	[Fact]

@@ -14,7 +14,11 @@ public static class C_TestGame
 		string dir = Directory.GetCurrentDirectory();
 		while (!Directory.Exists(Path.Combine(dir, "Assets", "T_MAPS"))) dir = Path.GetDirectoryName(dir);
 		Directory.SetCurrentDirectory(dir);
-		Application.dataPath = Path.Combine(dir, "Assets");
+		// The saves go to a new copy of the data folder, never to the tracked one.
+		Application.dataPath = Path.Combine(Path.GetTempPath(), "fc-data-" + System.Environment.ProcessId);
+		if (Directory.Exists(Application.dataPath)) Directory.Delete(Application.dataPath, true);
+		Directory.CreateDirectory(Path.Combine(Application.dataPath, "SaveFiles"));
+		File.Copy(Path.Combine(dir, "Assets", "SaveFiles", "Scores.xml"), Path.Combine(Application.dataPath, "SaveFiles", "Scores.xml"));
 		Debug.m_Quiet = true;
 		m_Out = new StringWriter();
 		C_Host.m_Out = m_Out;
