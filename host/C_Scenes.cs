@@ -304,9 +304,7 @@ public static class C_Scenes
 		Ui<UIStateToggleBtn>("Build-Staff-Back", bm.transform);
 		for (int i = 0; i < 6; i++)
 		{
-			int slot = i;
-			UIStateToggleBtn b = Ui<UIStateToggleBtn>("Build-Button" + (i + 1), bm.transform);
-			b.AddInputDelegate((ref POINTER_INFO p) => { if (p.evt == POINTER_INFO.INPUT_EVENT.TAP) C_GUI_BuildManager.m_Instance.HitButton(slot); });
+			Ui<UIStateToggleBtn>("Build-Button" + (i + 1), bm.transform).gameObject.AddComponent<C_GUI_BuildButton>().m_ButtonID = i;
 		}
 		Button("Build-Cancel", bm.transform, build, "CancelBuild");
 		Transform options = Obj("Build-Options", bm.transform).transform;

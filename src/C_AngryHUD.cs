@@ -265,6 +265,8 @@ public class C_AngryHUD : MonoBehaviour
 
 		if(GUI.tooltip != string.Empty)
 		{
+			GUI.DrawTexture(new Rect(vL.x,vL.y,200,60),m_TexTooltip,ScaleMode.StretchToFill,true,0);
+			GUI.Label(new Rect(vL.x+5,vL.y+5,190,50),GUI.tooltip);
 		}
 	}
 }

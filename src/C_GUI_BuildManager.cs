@@ -164,6 +164,7 @@ public class C_GUI_BuildManager : MonoBehaviour
 		{
 			m_pStaffBG.SetActiveRecursively(true);
 			m_pStaffBG.GetComponent<UIStateToggleBtn>().SetState(1);
+			m_pCancel.SetActiveRecursively(false);
 			return;
 		}
 		

@@ -127,7 +127,6 @@ public class C_Player : MonoBehaviour {
 				m_FocusAngry.SendMessage("SetFocus");
 				
 				m_pC_Camera.m_TargetObject = null;
-				StartFollowing();
 			}
 			
 			if(d.tag == "AngryTag" && button == 1) {

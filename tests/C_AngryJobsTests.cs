@@ -14,7 +14,8 @@ public class C_AngryJobsTests
 		C_TestGame.Start("Scene_Game");
 		string o = Play("click P_Angry 1", "wait 1", "look");
 		Assert.Contains("emote \"Hello\" at (13.5, 14.5)", o);
-		Assert.Contains("camera follows P_Angry 1", o);
+		Assert.Contains("camera follows nothing", o);
+		Assert.Contains("camera follows P_Angry 1", Play("press Focus", "look"));
 		Assert.True(A(1).m_PlayerFocus);
 		Assert.False(A(0).m_PlayerFocus);
 		o = Play("tap P_SidebarIcon 4", "wait 1", "look");
@@ -111,7 +112,7 @@ public class C_AngryJobsTests
 		C_AngryActions a = A(3);
 		a.m_Skills[1] = 5;
 		a.m_Skills[2] = 8;
-		Play("hold zoom out 1", "click P_Angry 3", "wait 1", "press 3", "rclick P_Building 32 at 18 14", "wait 2");
+		Play("hold zoom out 1", "click P_Angry 3", "press Focus", "wait 0.95", "press 3", "rclick P_Building 32 at 18 14", "wait 2");
 		Assert.Equal(1, a.m_AtTargetLocation);
 		Assert.True(C_Map.m_Instance.m_HappyArray.Read(18, 14) > 0.9f);
 		Assert.True(A(2).m_pC_AngryAnim.IsPlaying("breakdance"));
@@ -124,7 +125,7 @@ public class C_AngryJobsTests
 		Assert.False(A(4).m_Asleep);
 		C_AngryActions s = A(2);
 		s.m_Skills[1] = 7;
-		Play("click P_Angry 2", "wait 1", "press 2", "rclick P_Building 65 at 14 14", "wait 0.5");
+		Play("click P_Angry 2", "press Focus", "wait 0.95", "press 2", "rclick P_Building 65 at 14 14", "wait 0.5");
 		Assert.Equal(3.0f, s.m_pC_AngryMover.m_NormalAngrySpeed);
 		Play("wait 5");
 		Assert.Equal(1.5f, s.m_pC_AngryMover.m_NormalAngrySpeed);
@@ -166,7 +167,7 @@ public class C_AngryJobsTests
 		Assert.Equal(-1, A(0).m_UsingSkill);
 		Assert.Null(GameObject.Find("P_Building 65 at 10 14").renderer.material.mainTexture);
 		A(3).m_Skills[1] = 14;
-		Play("hold zoom out 1", "click P_Angry 3", "wait 1", "press 2", "rclick P_Building 114 at 18 15", "wait 8");
+		Play("hold zoom out 1", "click P_Angry 3", "press Focus", "wait 0.95", "press 2", "rclick P_Building 114 at 18 15", "wait 8");
 		Assert.Equal(115, Tile(18, 15));
 	}
 

@@ -15,12 +15,12 @@ public class C_BuildingJobsTests
 	static string SweepSite()
 	{
 		C_TestGame.Start("Scene_Game");
-		return C_TestGame.Play("wait 15", "hold zoom out 1", "click P_Angry 2", "wait 1", "press 1", "rclick P_Building 130 at 16 15", "wait 5",
+		return C_TestGame.Play("wait 15", "hold zoom out 1", "click P_Angry 2", "press Focus", "wait 0.95", "press 1", "rclick P_Building 130 at 16 15", "wait 5",
 			"click " + Site, "wait 0.1");
 	}
 
 	// Selects an Angry, lets the camera settle on it and sends it to the site.
-	static string Staff(int angry, string wait) { return C_TestGame.Play("click P_Angry " + angry, "wait 1", "rclick " + Site, "wait " + wait); }
+	static string Staff(int angry, string wait) { return C_TestGame.Play("click P_Angry " + angry, "press Focus", "wait 0.95", "rclick " + Site, "wait " + wait); }
 
 	[Fact]
 	public void SiteSweptChosenAndStaffed_BecomesSkillBuildingThatPutsOutItsBook()
@@ -48,6 +48,7 @@ public class C_BuildingJobsTests
 		Assert.Equal(176, At(16, 15).GetComponent<C_BuildingInfo>().m_BuildingID);
 		Assert.Null(GameObject.Find("P_Angry 0"));
 		Assert.Null(GameObject.Find("P_Angry 1"));
+		Assert.Null(GameObject.Find("Build-Cancel"));
 
 		// Its book lies at the door; once taken, another comes a few seconds later.
 		GameObject book = GameObject.Find("P_SkillBook 12(Clone)");
@@ -73,6 +74,8 @@ public class C_BuildingJobsTests
 		Assert.Contains("control Build-Button1 state 5", panel);
 		Assert.Contains("control Build-Button2 state 0", panel);
 
+		C_TestGame.Play("hover Build-Button2");
+		Assert.Equal(1, C_GUI_BuildManager.m_Instance.m_Rollover);
 		panel = C_TestGame.Play("tap Build-Button1", "wait 0.1", "look");
 		Assert.False(Angry("P_Angry 3").m_InsideBuilding);
 		Assert.Null(s.m_StaffTeam[0]);
@@ -106,13 +109,13 @@ public class C_BuildingJobsTests
 	public void TowerPartSweptAndStaffed_CompletesMap1()
 	{
 		C_TestGame.Start("Scene_Game");
-		Assert.Contains("emote \"FIXED!\"", C_TestGame.Play("wait 15", "hold zoom out 1", "click P_Angry 1", "wait 1", "press 1", "rclick P_Building 240 at 13 21", "wait 16"));
+		Assert.Contains("emote \"FIXED!\"", C_TestGame.Play("wait 15", "hold zoom out 1", "click P_Angry 1", "press Focus", "wait 0.95", "press 1", "rclick P_Building 240 at 13 21", "wait 16"));
 		C_BuildingStaffable s = Staffable(13, 21);
 		Assert.Equal(241, s.GetComponent<C_BuildingInfo>().m_BuildingID);
 		Assert.Equal(4, s.m_StaffSize);
 
 		string won = "";
-		foreach (int i in new int[] { 1, 0, 2, 3 }) won += C_TestGame.Play("click P_Angry " + i, "wait 1", "rclick P_Building 241 at 13 21");
+		foreach (int i in new int[] { 1, 0, 2, 3 }) won += C_TestGame.Play("click P_Angry " + i, "press Focus", "wait 0.95", "rclick P_Building 241 at 13 21");
 		won += C_TestGame.Play("wait 10");
 		Assert.Contains("emote \"People!\"", won);
 		Assert.Equal(242, At(13, 21).GetComponent<C_BuildingInfo>().m_BuildingID);

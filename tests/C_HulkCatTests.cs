@@ -58,7 +58,7 @@ public class C_HulkCatTests
 		C_TestGame.Start("Scene_Game");
 		GameObject hulk = GameObject.Find("P_AngryHulk");
 		// Without skill 13 the Angry is told to try the tea (zoomed out, the hulk is in view).
-		string t = C_TestGame.Play("hold zoom out 1", "click P_Angry 2", "wait 1", "rclick P_AngryHulk");
+		string t = C_TestGame.Play("hold zoom out 1", "click P_Angry 2", "press Focus", "wait 0.95", "rclick P_AngryHulk");
 		Assert.Matches("emote \"Try Using\" at .* with skill icon 13", t);
 		Assert.Equal(0, hulk.GetComponent<C_AngryHulk>().m_Distracted);
 		// Book 13 as the old cafe gives it, dropped by the social Angry and picked up by right-click.

@@ -12,11 +12,11 @@ public class C_MapRoutesTests
 	{
 		C_TestGame.Start("Scene_Game");
 		// The social Angry sweeps book 4 (chat) out of the road, learns it and chats beside the social sleeper.
-		string o = C_TestGame.Play("wait 15", "hold zoom out 1", "click P_Angry 2", "wait 1", "hold -Horizontal 1.3", "press 1",
+		string o = C_TestGame.Play("wait 15", "hold zoom out 1", "click P_Angry 2", "press Focus", "wait 0.95", "hold -Horizontal 1.3", "press 1",
 			"rclick P_Building 4 at 9 17", "wait 18", "hold e 3", "rclick P_SkillBook 4", "wait 4", "hold q 3", "hold Horizontal 2.2",
 			"press 2", "rclick P_Building 65 at 22 16",
 			// Meanwhile the physical Angry sweeps the south site (garden supplies / old cafe).
-			"click P_Angry 3", "wait 1", "press 1", "rclick P_Building 130 at 19 9", "wait 15");
+			"click P_Angry 3", "press Focus", "wait 0.95", "press 1", "rclick P_Building 130 at 19 9", "wait 15");
 		Assert.Contains("emote \"Yay!\" at (22.5, 17.5)", o);
 		C_AngryActions sleeper = GameObject.Find("P_Angry 4").GetComponent<C_AngryActions>();
 		Assert.False(sleeper.m_Asleep);
@@ -24,11 +24,11 @@ public class C_MapRoutesTests
 		// The two social Angries staff the old cafe.
 		o = C_TestGame.Play("hold e 3", "click P_Building 131 at 19 9", "wait 0.1", "look");
 		Assert.Contains("text Build-Options-Bottom-Text: \"THE OLD CAFE", o);
-		C_TestGame.Play("tap Build-Choose-Bottom", "hold q 3", "click P_Angry 2", "wait 1", "rclick P_Building 131 at 19 9",
+		C_TestGame.Play("tap Build-Choose-Bottom", "hold q 3", "click P_Angry 2", "press Focus", "wait 0.95", "rclick P_Building 131 at 19 9",
 			"tap P_SidebarIcon 4", "wait 1", "rclick P_Building 131 at 19 9", "wait 20");
 		Assert.Equal(183, Id(19, 9));
 		// The physical Angry sweeps the north site; a new social Angry takes the cafe's book 13 and serves the hulk.
-		o = C_TestGame.Play("click P_Angry 3", "wait 1", "rclick P_Building 130 at 19 21", "wait 15", "tap P_SidebarIcon 3", "wait 1",
+		o = C_TestGame.Play("click P_Angry 3", "press Focus", "wait 0.95", "rclick P_Building 130 at 19 21", "wait 15", "tap P_SidebarIcon 3", "wait 1",
 			"hold Horizontal 1", "rclick P_SkillBook 13(Clone)", "wait 12", "press 2", "hold -Horizontal 1", "rclick P_AngryHulk", "wait 22");
 		Assert.Contains("emote \"Mmm, tea.\"", o);
 		Assert.Null(GameObject.Find("P_AngryHulk"));

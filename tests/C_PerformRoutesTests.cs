@@ -12,7 +12,7 @@ public class C_PerformRoutesTests
 	{
 		C_TestGame.Start("Scene_Game");
 		// An art Angry sweeps the site (music emporium / angry gym); it and the social Angry staff the music emporium.
-		C_TestGame.Play("wait 15", "hold zoom out 1", "click P_Angry 1", "wait 1", "press 1", "rclick P_Building 130 at 7 21", "wait 30");
+		C_TestGame.Play("wait 15", "hold zoom out 1", "click P_Angry 1", "press Focus", "wait 0.95", "press 1", "rclick P_Building 130 at 7 21", "wait 30");
 		Assert.Equal(131, Id(7, 21));
 		string o = C_TestGame.Play("click P_Building 131 at 7 21", "wait 0.1", "look");
 		Assert.Contains("text Build-Options-Top-Text: \"MUSIC EMPORIUM", o);
@@ -21,7 +21,7 @@ public class C_PerformRoutesTests
 		Assert.Equal(177, Id(7, 21));
 		// The other art Angry takes its book 6 and plays it on the road by the two newcomers at the home.
 		C_AngryActions a = GameObject.Find("P_Angry 0").GetComponent<C_AngryActions>();
-		C_TestGame.Play("click P_Angry 0", "wait 1", "rclick P_SkillBook 6(Clone)", "wait 10");
+		C_TestGame.Play("click P_Angry 0", "press Focus", "wait 0.95", "rclick P_SkillBook 6(Clone)", "wait 10");
 		Assert.Equal(new int[] { 1, 6, -1 }, a.m_Skills);
 		o = C_TestGame.Play("press 2", "wait 3", "rclick P_Building 65 at 12 14", "wait 10", "look");
 		Assert.Matches("P_Angry 0 \\(archetype 1\\) at \\(12\\.[0-9], 14\\.5\\), awake, playing guitarloop, speed 1.5, skills 1 6 -1, using 6", o);

@@ -106,7 +106,7 @@ public class C_ScreenTests
 		Assert.Contains("gui label \"GRUMPY GUY", Play("button show", "wait 0.1", "look"));
 
 		// The old building panel: a cleaned 2x2 site offers its two choices (swept once the Angry has attention).
-		s = Play("wait 15", "hold zoom out 1", "click P_Angry 1", "wait 1", "press 1", "rclick P_Building 130 at 16 15", "wait 12",
+		s = Play("wait 15", "hold zoom out 1", "click P_Angry 1", "press Focus", "wait 0.95", "press 1", "rclick P_Building 130 at 16 15", "wait 12",
 			"click P_Building 131 at 16 15", "look");
 		Assert.Contains("gui label \"BUILD CHOICE POPUP\"", s);
 		Assert.Contains("Option 1 / 1-ART+art", s);
@@ -129,6 +129,7 @@ public class C_ScreenTests
 		Assert.Contains("control P_SidebarIcon 4 state 1, mark 2", s);
 		Assert.Contains("control P_SidebarIcon 2 state 4, mark 0", Play("hover P_SidebarIcon 2", "look"));
 		Assert.Contains("control P_SidebarIcon 2 state 4, mark 2", Play("mouse 500 300", "look"));
+		Assert.Contains("gui texture \"[Tooltip]\"\ngui label \"skill slot \"", Play("mouse 500 40", "look"));
 
 		// The skill bar answers for the Angry chosen on the side bar.
 		s = Play("tap P_SidebarIcon 2", "press 1", "wait 0.1", "look");
