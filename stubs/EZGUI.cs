@@ -1,5 +1,6 @@
 // Stand-in for the EZ GUI controls (UIButton, UIStateToggleBtn, SpriteText, UIManager): they keep their state
-// and text; a tap from the host runs a control's input delegates, and a UIButton calls its method on its script.
+// and text; a tap from the host runs a control's input delegates (an exception in one is printed, as in Unity),
+// and a UIButton calls its method on its script.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -27,7 +28,8 @@ public class AutoSpriteControlBase : MonoBehaviour, IUIObject
 		foreach (EZInputDelegate d in m_Delegates.ToArray())
 		{
 			POINTER_INFO p = ptr;
-			d(ref p);
+			try { d(ref p); }
+			catch (System.Exception e) { Debug.Log("Exception in " + d.Method.DeclaringType.Name + "." + d.Method.Name + ": " + e); }
 		}
 	}
 }
