@@ -195,7 +195,8 @@ public static class C_Host
 		return "";
 	}
 
-	// The screen as text: scene, what the camera follows, the texts shown and the town's people.
+	// The screen as text: scene, what the camera follows, the texts, controls and effects shown, the sounds played
+	// since the last look and the town's people.
 	public static string Look()
 	{
 		StringBuilder sb = new StringBuilder();
@@ -241,6 +242,8 @@ public static class C_Host
 			Renderer mr = go.GetComponent<Renderer>();
 			MovieTexture mt = mr == null || mr.sharedMaterial == null ? null : mr.sharedMaterial.mainTexture as MovieTexture;
 			if (mt != null && mt.isPlaying) sb.AppendLine("movie \"" + mt.name + "\" playing");
+			if (go.GetComponent<UIButton>() != null) sb.AppendLine("button " + go.name);
+			if (go.name.StartsWith("P_Fx ")) sb.AppendLine("effect " + go.name + " at " + Place(go.transform.position));
 		}
 		foreach (GameObject go in Engine.Objects)
 		{
@@ -267,6 +270,8 @@ public static class C_Host
 				sb.AppendLine(go.name + " at " + Place(go.transform.position) + ", " + (anim == "" ? "still" : anim));
 			}
 		}
+		foreach (string played in Audio.m_Log) sb.AppendLine("sound \"" + played.Substring(played.IndexOf(": ") + 2) + "\" from " + played.Substring(0, played.IndexOf(": ")));
+		Audio.m_Log.Clear();
 		if (C_Map.m_Instance != null && game)
 		{
 			sb.AppendLine("map " + C_Map.m_Instance.m_MapNumber + ": score " + C_Map.m_Instance.m_CurrentScore + " of " + C_Map.m_Instance.m_PossibleScore);
