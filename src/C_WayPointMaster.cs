@@ -78,6 +78,13 @@ public class C_WayPointMaster : MonoBehaviour
 	{
 		pathList.Clear();
 		
+		if (FlatDistance(start, dest) <= m_LinkDistance && LineWalkable(start, dest))
+		{
+			pathList.Add(start);
+			pathList.Add(dest);
+			return 1;
+		}
+		
 		int startnode = NearestReachableNode(start);
 		if (startnode < 0)
 		{

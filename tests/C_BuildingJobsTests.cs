@@ -15,7 +15,7 @@ public class C_BuildingJobsTests
 	static string SweepSite()
 	{
 		C_TestGame.Start("Scene_Game");
-		return C_TestGame.Play("wait 15", "hold zoom out 1", "click P_Angry 2", "wait 1", "press 1", "rclick P_Building 130 at 16 15", "wait 5",
+		return C_TestGame.Play("wait 16", "hold zoom out 1", "click P_Angry 2", "wait 1", "press 1", "rclick P_Building 130 at 16 15", "wait 5",
 			"click " + Site, "wait 0.1");
 	}
 
@@ -127,9 +127,9 @@ public class C_BuildingJobsTests
 	[Fact]
 	public void ScoreShowsShareDone_GrowsWhenItChanges_AndGoesToPersist()
 	{
-		// From the menu, so C_Persist is there: the tutorial's ruined house is swept.
+		// From the menu, so C_Persist is there: the tutorial's ruined house is swept once attention has built up.
 		C_TestGame.Start("Scene_Menu");
-		C_TestGame.Play("wait 6", "press escape", "wait 1");
+		C_TestGame.Play("wait 6", "press escape", "wait 15");
 		SpriteText text = GameObject.Find("Score-Text").GetComponent<SpriteText>();
 		int shown = (int)(100f - 100f * C_Map.m_Instance.m_CurrentScore / C_Map.m_Instance.m_PossibleScore);
 		Assert.Equal("87%", text.Text);

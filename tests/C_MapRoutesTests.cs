@@ -12,7 +12,7 @@ public class C_MapRoutesTests
 	{
 		C_TestGame.Start("Scene_Game");
 		// The social Angry sweeps book 4 (chat) out of the road, learns it and chats beside the social sleeper.
-		string o = C_TestGame.Play("wait 15", "hold zoom out 1", "click P_Angry 2", "wait 1", "hold -Horizontal 1.3", "press 1",
+		string o = C_TestGame.Play("wait 16", "hold zoom out 1", "click P_Angry 2", "wait 1", "hold -Horizontal 1.3", "press 1",
 			"rclick P_Building 4 at 9 17", "wait 18", "hold e 3", "rclick P_SkillBook 4", "wait 4", "hold q 3", "hold Horizontal 2.2",
 			"press 2", "rclick P_Building 65 at 22 16",
 			// Meanwhile the physical Angry sweeps the south site (garden supplies / old cafe).

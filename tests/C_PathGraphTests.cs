@@ -45,7 +45,7 @@ public class C_PathGraphTests
 	public void BlockClosesBranchUntilClearedAndRebuilt()
 	{
 		C_WayPointMaster g = Graph();
-		Vector3 front = new Vector3(6.5f, 0.5f, 14.5f), behind = new Vector3(6.5f, 0.5f, 16.5f);
+		Vector3 front = new Vector3(6.5f, 0.5f, 14.5f), behind = new Vector3(6.5f, 0.5f, 17.5f);
 		Assert.Equal(161, (int)C_Map.m_Instance.m_CityPlanArray.Read(6, 15));
 		Assert.Equal(0, g.FindPath(front, behind));
 		C_Map.m_Instance.m_CityPlanArray.Write(6, 15, 65);

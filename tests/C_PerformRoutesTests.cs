@@ -24,8 +24,8 @@ public class C_PerformRoutesTests
 		C_TestGame.Play("click P_Angry 0", "wait 1", "rclick P_SkillBook 6(Clone)", "wait 10");
 		Assert.Equal(new int[] { 1, 6, -1 }, a.m_Skills);
 		o = C_TestGame.Play("press 2", "wait 3", "rclick P_Building 65 at 12 14", "wait 10", "look");
-		Assert.Matches("P_Angry 0 \\(archetype 1\\) at \\(12\\.[0-9], 14\\.5\\), awake, playing guitarloop, speed 1.5, skills 1 6 -1, using 6", o);
+		Assert.Matches("P_Angry 0 \\(archetype 1\\) at \\(12\\.[0-9], 13\\.9\\), awake, playing guitarloop, speed 1.5, skills 1 6 -1, using 6", o);
 		Assert.Equal(2, Regex.Matches(o, "awake, playing ipodloop").Count);
-		Assert.True(C_Map.m_Instance.m_HappyArray.Read(12, 14) > 0.9f);
+		Assert.True(C_Map.m_Instance.m_HappyArray.Read(12, 13) > 0.9f);
 	}
 }
