@@ -145,17 +145,25 @@ public class C_AngryJobsTests
 		Assert.Equal(1, g.FindPath(A(0).transform.position, branch));
 		Play("press 1", "hold Vertical 0.3", "rclick P_Building 1 at 6 17", "wait 6");
 		Assert.Equal(65, Tile(6, 17));
+		// The social Angry puts on the hat of the road at (9,19).
+		Play("hold zoom out 1", "tap P_SidebarIcon 2", "press 1", "rclick P_Building 8 at 9 19", "wait 15",
+			"hold e 3", "rclick P_Hat 0", "wait 4", "hold q 3");
+		Assert.Equal(0, A(2).m_pC_AngryProps.m_HatProp);
 		// The grumpy crowd wants skill 10, not the demolition of skill 11.
 		A(3).m_Skills[1] = 11;
 		A(2).m_Skills[1] = 10;
 		Play("tap P_SidebarIcon 3", "press 2", "hold Horizontal 1", "rclick P_Building 162 at 25 15", "wait 12");
 		Assert.Equal(162, Tile(25, 15));
-		Play("tap P_SidebarIcon 2", "press 2", "hold Horizontal 1", "rclick P_Building 162 at 25 15", "wait 12");
+		Play("tap P_SidebarIcon 2", "press 2", "hold Horizontal 2.5", "rclick P_Building 162 at 25 15", "wait 20");
 		Assert.Equal(65, Tile(25, 15));
+		// Behind it, the first hat road's hat is swapped for the one worn, which lies on the road.
+		Play("press 1", "rclick P_Building 8 at 25 17", "wait 8", "press Focus", "wait 1", "rclick P_Hat 2", "wait 4");
+		Assert.Equal(2, A(2).m_pC_AngryProps.m_HatProp);
+		Assert.Equal(new Vector3(25.5f, 0.8f, 17.5f), GameObject.Find("P_Hat 0").transform.position);
 	}
 
 	[Fact]
-	public void DecorateTexturedBuildingsAndFixTheFountain()
+	public void DecorateTexturedBuildingsAndFixTheFountainTellyboxAndStatue()
 	{
 		C_TestGame.Start("Scene_Game");
 		A(0).m_Skills[1] = 12;
@@ -168,6 +176,10 @@ public class C_AngryJobsTests
 		A(3).m_Skills[1] = 14;
 		Play("hold zoom out 1", "click P_Angry 3", "wait 1", "press 2", "rclick P_Building 114 at 18 15", "wait 8");
 		Assert.Equal(115, Tile(18, 15));
+		// The tellybox and the statue facing the lanes on the north street.
+		Play("press Focus", "press 2", "rclick P_Building 116 at 9 21", "wait 18", "press 2", "rclick P_Building 118 at 12 21", "wait 14");
+		Assert.Equal(117, Tile(9, 21));
+		Assert.Equal(119, Tile(12, 21));
 	}
 
 	[Fact]
