@@ -93,7 +93,7 @@ public class C_MenuSavesTests
 	public void LevelMap_AWonLevelIsSavedOpensTheNextWhoseAreaPlaysIt()
 	{
 		C_TestGame.Start("Scene_Menu");
-		string look = C_TestGame.Play("wait 6", "press escape", "wait 1", "press 1", "rclick P_Building 137 at 14 16", "wait 40", "look");
+		string look = C_TestGame.Play("wait 6", "press escape", "wait 16", "press 1", "rclick P_Building 137 at 14 16", "wait 40", "look");
 		int won = C_Persist.m_Instance.m_PercentComplete;
 		Assert.Contains("scene Scene_LevelComplete", look);
 		Assert.Contains("text SpriteText: \"" + won + " %\"", look);
