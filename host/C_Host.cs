@@ -244,6 +244,7 @@ public static class C_Host
 			if (mt != null && mt.isPlaying) sb.AppendLine("movie \"" + mt.name + "\" playing");
 			if (go.GetComponent<UIButton>() != null) sb.AppendLine("button " + go.name);
 			if (go.name.StartsWith("P_Fx ")) sb.AppendLine("effect " + go.name + " at " + Place(go.transform.position));
+			if (go.tag == "SkillTag" || go.tag == "PropTag") sb.AppendLine((go.tag == "SkillTag" ? "book " : "prop ") + go.name + " at " + Place(go.transform.position));
 		}
 		foreach (GameObject go in Engine.Objects)
 		{

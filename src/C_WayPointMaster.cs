@@ -85,12 +85,12 @@ public class C_WayPointMaster : MonoBehaviour
 			return 1;
 		}
 		
-		int startnode = NearestReachableNode(start);
+		int startnode = NearestReachableNode(start, !Walkable(Floor(start.x), Floor(start.z)));
 		if (startnode < 0)
 		{
 			return 0;
 		}
-		int destnode = NearestReachableNode(dest);
+		int destnode = NearestReachableNode(dest, false);
 		if (destnode < 0)
 		{
 			return 0;
@@ -111,7 +111,8 @@ public class C_WayPointMaster : MonoBehaviour
 		return 1;
 	}
 	
-	int NearestReachableNode(Vector3 pos)
+	// Off the walkable ground (pushed into a footprint) the nearest node is reached straight, whatever lies between
+	int NearestReachableNode(Vector3 pos, bool offGround)
 	{
 		List<int> order = new List<int>();
 		for (int i = 0; i < m_NodePositions.Count; i++)
@@ -122,7 +123,7 @@ public class C_WayPointMaster : MonoBehaviour
 		
 		for (int i = 0; i < order.Count; i++)
 		{
-			if (LineWalkable(pos, m_NodePositions[order[i]]))
+			if (offGround || LineWalkable(pos, m_NodePositions[order[i]]))
 			{
 				return order[i];
 			}
