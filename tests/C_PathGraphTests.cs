@@ -63,15 +63,14 @@ public class C_PathGraphTests
 	}
 
 	[Fact]
-	public void StartInsideFootprintLeadsOutButDestInsideIsRefused()
+	public void StartInsideFootprintLeadsOut()
 	{
 		C_WayPointMaster g = Graph();
-		// An Angry shoved into the site (19,9) heads for its nearest node; no one is sent into the site.
+		// An Angry shoved into the site (19,9) heads for its nearest node (a dest inside stays refused: NoRouteToPlaceNoNodeReaches).
 		Vector3 inside = new Vector3(19.5f, 0.5f, 9.5f), home = new Vector3(10.5f, 0.5f, 14.5f);
 		Assert.Equal(130, (int)C_Map.m_Instance.m_CityPlanArray.Read(19, 9));
 		Assert.Equal(1, g.FindPath(inside, home));
 		Assert.Equal(home, (Vector3)g.pathList[g.pathList.length - 1]);
 		for (int i = 2; i < g.pathList.length; i++) Assert.True(Walkable((Vector3)g.pathList[i - 1], (Vector3)g.pathList[i]));
-		Assert.Equal(0, g.FindPath(home, inside));
 	}
 }
