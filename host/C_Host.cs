@@ -223,7 +223,7 @@ public static class C_Host
 		foreach (GUIElement e in GUI.m_Drawn)
 		{
 			if ((e.text ?? "").Trim() != "" || (e.kind == "Button" && !string.IsNullOrEmpty(e.tooltip)))
-				sb.AppendLine("gui " + e.kind.ToLower() + " \"" + e.text.Replace("\n", " / ") + "\"" + (e.tooltip != null ? " (" + e.tooltip.Replace("\n", " ") + ")" : ""));
+				sb.AppendLine("gui " + e.kind.ToLower() + " \"" + (e.text ?? "").Replace("\n", " / ") + "\"" + (e.tooltip != null ? " (" + e.tooltip.Replace("\n", " ") + ")" : ""));
 		}
 		foreach (GameObject go in Engine.Objects)
 		{

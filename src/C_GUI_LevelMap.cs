@@ -38,6 +38,7 @@ public class C_GUI_LevelMap : MonoBehaviour
 			Vector3 pos = m_NextLevel.transform.Find("Area").transform.position;
 			float inc = 0.01f * Mathf.Sin( Time.time*6.0f );
 			pos.y += inc;
+			m_NextLevel.transform.Find("Area").transform.position = pos;
 		}
 		
 		// Refresh the display of the map as we enable it,

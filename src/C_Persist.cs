@@ -112,14 +112,14 @@ public class C_Persist : MonoBehaviour {
 		for(int i=0;i<10;i++) {
 			m_PlayerData.locked[i] = 0;
 		}		
-		SaveScores();
+		SavePlayer();
 	}
 	
 	void RandomLock() {
 		for(int i=0;i<10;i++) {
 			m_PlayerData.locked[i] = UnityEngine.Random.Range(0,2);
 		}
-		SaveScores();
+		SavePlayer();
 	}
 	
 	void OnGUI() {
@@ -251,6 +251,12 @@ public class C_Persist : MonoBehaviour {
 	};
 	
 	public void LoadScores() {
+		// first launch: no scores yet, so make them
+		if(!File.Exists(_FileLocation + (m_IsMac ? "/" : "\\") + "Scores.xml")) {
+			ResetScores();
+			return;
+		}
+		
 		// read_file
 		StreamReader r;
 		if(m_IsMac) {

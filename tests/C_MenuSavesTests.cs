@@ -62,6 +62,19 @@ public class C_MenuSavesTests
 	}
 
 	[Fact]
+	public void Saves_AFirstLaunchWithNoScoresMakesThemAndStillLoadsThePlayer()
+	{
+		string saves = MenuOnCopy();
+		C_Persist.m_Instance.m_PlayerData.scores[0] = 30;
+		C_Persist.m_Instance.SavePlayer();
+		File.Delete(Path.Combine(saves, "Scores.xml"));
+		C_Host.Start("Scene_Menu");
+		C_TestGame.Play("wait 0.1");
+		Assert.Equal(30, C_Persist.m_Instance.m_PlayerData.scores[0]);
+		Assert.Contains("<string>Player 3</string>", File.ReadAllText(Path.Combine(saves, "Scores.xml")));
+	}
+
+	[Fact]
 	public void LevelMap_ShowsScoresOfUnlockedLevelsAndFindsTheNextOne()
 	{
 		C_TestGame.Start("Scene_Menu");
