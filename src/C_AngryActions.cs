@@ -954,9 +954,9 @@ public class C_AngryActions : MonoBehaviour
 		if (m_UsingSkill ==12)
 		{
 			GameObject go = m_TargetObject;
-			C_BuildingInfo cbi = go.GetComponent<C_BuildingInfo>()as C_BuildingInfo;
+			C_BuildingInfo cbi = go!=null ? go.GetComponent<C_BuildingInfo>()as C_BuildingInfo : null;
 			
-			if (cbi.m_Textures.Length <= 0)
+			if (cbi==null || cbi.m_Textures.Length <= 0)
 			{
 				SkillClearActive();
 				m_pC_AngryAudio.PlayNo(m_IsMale);
@@ -1023,7 +1023,7 @@ public class C_AngryActions : MonoBehaviour
 		if (m_UsingSkill == 14)
 		{
 			int id = 0;
-			id = m_TargetObject .GetComponent<C_BuildingInfo>().m_BuildingID;
+			if (m_TargetObject != null) id = m_TargetObject .GetComponent<C_BuildingInfo>().m_BuildingID;
 			if (id != 114 && id != 116 && id != 118)
 			{
 				SkillClearActive ();
@@ -1339,6 +1339,12 @@ public class C_AngryActions : MonoBehaviour
 		
 		if (m_UsingSkill==9)
 		{
+			if (m_TargetObject==null)
+			{
+				SkillClearActive();
+				return;
+			}
+			
 			px = (int)m_TargetObject.transform.position.x;
 			pz = (int)m_TargetObject.transform.position.z;
 			
@@ -1982,6 +1988,12 @@ public class C_AngryActions : MonoBehaviour
 			m_TargetPosition.y = 0.5f;
 			m_TargetPosition.z -= 0.5f;
 			m_TargetPosition.x += 0.5f;
+		}
+		
+		if (cbi==null)
+		{
+			m_pC_AngryMover.FindNewPath(m_TargetPosition);
+			return;
 		}
 		
 		if (cbi.m_BuildingID < 100)

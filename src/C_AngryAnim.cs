@@ -168,6 +168,8 @@ public class C_AngryAnim : MonoBehaviour
 
         if( m_pModel.animation.IsPlaying(which) ) { return; }
         m_pModel.animation.CrossFade( which, 0.2f, PlayMode.StopAll );    
+        Destroy(m_pProp);
+        m_pProp = null;
 
         if( which == "paintloop" )
         {

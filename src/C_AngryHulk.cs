@@ -316,6 +316,9 @@ public class C_AngryHulk : MonoBehaviour
 	{
 		bool bHit = false;
 		
+		if(x < 0 || z < 0 || x >= C_Map.m_Instance.m_MapWidth || z >= C_Map.m_Instance.m_MapWidth)
+			return false;
+		
 		int buildIndex = (int)C_Map.m_Instance.m_CityPlanArray.Read(x,z);
 		
 		int index = (z * C_Map.m_Instance.m_MapWidth) + x;

@@ -141,6 +141,11 @@ public class C_GUI_SideBar : MonoBehaviour
 	
 	public void HitButton( int whichbutton )
 	{
+		if( whichbutton > C_AngryManager.m_Instance.m_AngryList.Count )
+		{
+			return;
+		}
+		
 		C_AngryActions _act = C_AngryManager.m_Instance.m_AngryList[whichbutton-1].GetComponent<C_AngryActions>();
 		
 		if( _act.m_InsideBuilding )

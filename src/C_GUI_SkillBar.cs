@@ -101,6 +101,7 @@ public class C_GUI_SkillBar : MonoBehaviour
     else
     {
       m_Parent = null;
+      m_pC_Angry = null;
     }
 
     if (m_Parent == null)
@@ -161,7 +162,7 @@ public class C_GUI_SkillBar : MonoBehaviour
 
 	public void HitButton(int whichbutton)
 	{
-		if (m_Locked) { return; }
+		if (m_Locked || m_pC_Angry == null) { return; }
 		m_pC_Angry.SkillActivate(whichbutton);
 
 		C_GlobalSoundManager.m_Instance.Play(4);	//Button click GLOBAL SOUND

@@ -22,6 +22,8 @@ public class C_AngryJobsTests
 		Assert.Contains("emote \"Zzzz\" at (22.5, 17.5)", o);
 		Assert.Contains("camera follows P_Angry 4", o);
 		Assert.False(A(1).m_PlayerFocus);
+		C_GUI_SideBar.m_Instance.HitButton(10);	// an empty icon, past the five Angries: nothing
+		Assert.True(A(4).m_PlayerFocus);
 		o = Play("button [Staff 1]", "wait 1", "look");
 		Assert.Contains("emote \"Hello\" at (17.5, 14.5)", o);
 		Assert.Contains("focus: P_Angry 2", o);
@@ -63,6 +65,8 @@ public class C_AngryJobsTests
 		for (int i = 0; i < 80 && Tile(9, 17) != 65; i++) o += Play("wait 0.1");
 		o += Play("wait 0.1");
 		Assert.Equal(score + 1, C_Map.m_Instance.m_CurrentScore);
+		for (int i = 0; i < 100 && !A(0).m_pC_AngryAnim.IsPlaying("sweepwallloop"); i++) o += Play("wait 0.1");
+		Assert.Equal("P_Wall", A(0).m_pC_AngryAnim.m_pProp.name);	// the broom of the roads is put away
 		o += Play("wait 10");
 		Assert.Equal(65, Tile(9, 17));
 		Assert.Equal(65, Tile(9, 16));
@@ -95,14 +99,22 @@ public class C_AngryJobsTests
 		Assert.Equal(new int[] { 1, 4, 7 }, a.m_Skills);
 		Assert.Contains("emote \"Ooh!\"", o);
 		Assert.Contains("emote \"No\"", o);
+		// Each with a skill chosen that wants a building (12, 14, 9): the skill is dropped there.
+		a.m_Skills[2] = 12;
 		C_PropsManager.m_Instance.DropHat(16.5f, 13.5f, 0);
-		Play("wait 0.1", "rclick P_Hat 0", "wait 4");
+		Play("wait 0.1", "press 3", "rclick P_Hat 0", "wait 4");
 		Assert.Equal(0, a.m_pC_AngryProps.m_HatProp);
 		Assert.Null(GameObject.Find("P_Hat 0"));
+		a.m_Skills[2] = 14;
 		C_PropsManager.m_Instance.DropHat(17.5f, 13.5f, 2);
-		Play("wait 0.1", "rclick P_Hat 2", "wait 4");
+		Play("wait 0.1", "press 3", "rclick P_Hat 2", "wait 4");
 		Assert.Equal(2, a.m_pC_AngryProps.m_HatProp);
 		Assert.Equal(new Vector3(17.5f, 0.8f, 13.5f), GameObject.Find("P_Hat 0").transform.position);
+		a.m_Skills[2] = 9;
+		C_PropsManager.m_Instance.DropHat(16.5f, 13.5f, 1);
+		Play("wait 0.1", "press 3", "rclick P_Hat 1", "wait 4");
+		Assert.Equal(1, a.m_pC_AngryProps.m_HatProp);
+		Assert.Equal(-1, a.m_UsingSkill);
 	}
 
 	[Fact]

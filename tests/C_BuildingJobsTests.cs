@@ -79,6 +79,8 @@ public class C_BuildingJobsTests
 		panel = C_TestGame.Play("tap Build-Button1", "wait 0.1", "look");
 		Assert.False(Angry("P_Angry 3").m_InsideBuilding);
 		Assert.Null(s.m_StaffTeam[0]);
+		C_TestGame.Play("tap SkillBar-Button1");	// out, but not the player's focus: the bar shows and sets nothing
+		Assert.Equal(-1, Angry("P_Angry 3").m_UsingSkill);
 		Assert.Contains("control Build-Button1 state 2", panel);
 
 		Staff(1, "5");
