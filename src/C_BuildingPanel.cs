@@ -37,11 +37,6 @@ public class C_BuildingPanel : MonoBehaviour {
 			return;
 		}
 		
-		if(m_pC_BuildingStaffable.m_WhichBuildOption > -1)
-		{
-			return;
-		}
-			
 		GUI.matrix = Matrix4x4.TRS (new Vector3(0,0,0), Quaternion.identity, new Vector3 (m_pC_GUIPanel.m_GUIScale,m_pC_GUIPanel.m_GUIScale, 1)); 
         GUI.depth = 0;
 		
@@ -165,6 +160,7 @@ public class C_BuildingPanel : MonoBehaviour {
 		else
 		{
 			m_Target = null;
+			m_pC_BuildingStaffable = null;
 		}
 	}
 }

@@ -43,18 +43,16 @@ public class C_DrawLine : MonoBehaviour {
 	{	
 		//3.14159/2.
 		float a = 1.5707964f;
-		float b = Vector3.Angle(s, e);
-		b = 0;
+		float b = Mathf.Atan2(e.z - s.z, e.x - s.x) + a;
 		Vector3 v1 = new Vector3(s.x + m_Thickness * Mathf.Cos(b), s.y, s.z +  m_Thickness * Mathf.Sin(b));
-		b += a;
+		b += a + a;
 		
 		Vector3 v2 = new Vector3(s.x +  m_Thickness * Mathf.Cos(b), s.y, s.z +  m_Thickness * Mathf.Sin(b));
-		b += a;
 		
-		Vector3 v4 = new Vector3(s.x +  m_Thickness * Mathf.Cos(b), s.y, s.z +  m_Thickness * Mathf.Sin(b));
-		b += a;
+		Vector3 v4 = new Vector3(e.x +  m_Thickness * Mathf.Cos(b), e.y, e.z +  m_Thickness * Mathf.Sin(b));
+		b += a + a;
 
-		Vector3 v3 = new Vector3(s.x +  m_Thickness * Mathf.Cos(b), s.y, s.z +  m_Thickness * Mathf.Sin(b));
+		Vector3 v3 = new Vector3(e.x +  m_Thickness * Mathf.Cos(b), e.y, e.z +  m_Thickness * Mathf.Sin(b));
 		
 		m_Vs[m_Vcount] = v1;
 		m_Vcount++;
@@ -96,7 +94,7 @@ public class C_DrawLine : MonoBehaviour {
 		{
 			MakeQuad(list[i-1], list[i]);
 			
-			trizz[i] = i;
+			for(int j = m_Vcount - 6; j < m_Vcount; j++) trizz[j] = j;
 			
 		}
 		m_MyMesh.vertices = m_Vs;

@@ -136,6 +136,7 @@ public class C_GUI_BuildManager : MonoBehaviour
 		}
 		
 		m_pStaffBG.SetActiveRecursively(false);
+		m_NumStaffSlots = 0;
 		
 		// Reset since we checked if the player has selected a building
 		if( C_Player.m_Instance.m_FocusBuilding == null )
@@ -168,7 +169,7 @@ public class C_GUI_BuildManager : MonoBehaviour
 			return;
 		}
 		
-		int skillneeded = m_pC_BuildingInfo.m_NeedSkill;
+		int skillneeded = m_pC_BuildingInfo != null ? m_pC_BuildingInfo.m_NeedSkill : 0;
 		
 		if( skillneeded == 0 )
 		{

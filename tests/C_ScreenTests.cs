@@ -111,7 +111,7 @@ public class C_ScreenTests
 		Assert.Contains("gui label \"BUILD CHOICE POPUP\"", s);
 		Assert.Contains("Option 1 / 1-ART+art", s);
 		s = Play("button Select1", "wait 0.1", "look");
-		Assert.DoesNotContain("BUILD CHOICE POPUP", s);
+		Assert.Contains("gui label \"Staff Requirements\"", s);
 		Assert.Contains("text Build-Panel-Text: \"ART GALLERY", s);
 	}
 
@@ -184,7 +184,11 @@ public class C_ScreenTests
 	{
 		C_TestGame.Start("Scene_Game");
 		Assert.Contains("crosshair at 200 600", Play("mouse 200 600", "look"));
-		Assert.Equal(12, Go("P_DrawLine").GetComponent<MeshFilter>().mesh.vertices.Length);
+		Mesh line = Go("P_DrawLine").GetComponent<MeshFilter>().mesh;
+		Assert.Equal(12, line.vertices.Length);
+		// Each quad's six corners are drawn, and the last point (10, 10) is reached.
+		Assert.Equal(System.Linq.Enumerable.Range(0, 12), line.triangles);
+		Assert.Contains(line.vertices, v => Vector3.Distance(v, new Vector3(10, 0, 10)) < 1.01f);
 
 		GameObject a0 = Go("P_Angry 0");
 		C_AngryActions act = a0.GetComponent<C_AngryActions>();
