@@ -642,6 +642,7 @@ public class C_BuildingInfo : MonoBehaviour {
 		
 		// Detect orientation / set up doorway
 		Vector3 e = transform.eulerAngles;
+		e.y = Mathf.Round(e.y);
 				if((int)e.y == 0) 	{
 										m_DoorwayOffset = new Vector3(0.0f,0.5f,-1.0f);
 									}

@@ -71,18 +71,23 @@ public class C_Camera : MonoBehaviour {
 		m_ZoomToDist = 5f;
 		m_ZoomTimer = 0.3f;
 		m_ZoomToPos = target;
+		m_ZoomTimerStep = 1;
+		m_ZoomTimerWaitStep = 1;
+		m_ZoomRotBefore = m_ViewAngle.x;
 
 		m_IsAuto = true;
 		if(gobackafter)
 		{
 			m_ZoomFromPos = m_LastFocusPos;
 			m_ZoomFromDist = m_CameraDistance;
+			m_ZoomReturn = true;
 		}
 		else
 		{
 			m_ZoomFromPos = m_ZoomToPos;
 			m_ZoomFromDist = m_CameraDistance;
 			m_TargetObject = null;
+			m_ZoomReturn = false;
 		}
 	}
 	
@@ -152,6 +157,7 @@ public class C_Camera : MonoBehaviour {
 			m_ZoomTimer -= m_ZoomTimerStep * Time.deltaTime;
 			m_LastFocusPos = Vector3.Lerp(m_ZoomToPos, m_ZoomFromPos, m_ZoomTimer * -1);
 			m_CameraDistance = Mathf.Lerp(m_ZoomToDist, m_ZoomFromDist, m_ZoomTimer * -1);
+			m_ViewAngle.x = Mathf.LerpAngle(0, m_ZoomRotBefore, m_ZoomTimer * -1);
 		}
 		else if(m_ZoomTimer <= -1)
 		{

@@ -52,6 +52,7 @@ public class C_Map : MonoBehaviour
 	
 	void CombineMeshes(GameObject holder, GameObject destination, bool hascollider,bool upnormals)
 	{
+		destination.GetComponent<MeshFilter> ().mesh = new Mesh ();
 		MeshFilter [] meshFilters = holder.GetComponentsInChildren<MeshFilter> ();
 		CombineInstance [] combine = new CombineInstance [meshFilters.Length];
 
@@ -377,7 +378,7 @@ public class C_Map : MonoBehaviour
 					
 					
 					C_BuildingInfo cc = m_BuildingGrid [postemp].GetComponent<C_BuildingInfo> ();
-					Vector3 vp = new Vector3(i+cc.m_Offset.x, 5,j+cc.m_Offset.x);
+					Vector3 vp = new Vector3(i+cc.m_Offset.x, 5,j+cc.m_Offset.z);
 					C_Camera.m_Instance.StartVictorySpin(vp);
 										
 				}
@@ -404,8 +405,8 @@ public class C_Map : MonoBehaviour
 
 		m_CityPlanArray.RandomFill ();
 		
-		PlaceBuildings ();
 		PlacePathNodes ();
+		PlaceBuildings ();
 	}
 	
 	void Init()
