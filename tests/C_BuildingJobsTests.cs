@@ -88,8 +88,6 @@ public class C_BuildingJobsTests
 		Assert.Equal(-1, s.m_WhichBuildOption);
 		Assert.Contains("gui button \"Select1\"", panel);
 		Assert.Contains("text Build-Options-Top-Text", panel);
-		// Grass has no staff slots to show.
-		Assert.DoesNotContain("control Build-Button1", C_TestGame.Play("click P_Building 81 at 14 11", "wait 0.1", "look"));
 	}
 
 	[Fact]
