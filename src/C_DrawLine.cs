@@ -48,6 +48,7 @@ public class C_DrawLine : MonoBehaviour {
 		b += a + a;
 		
 		Vector3 v2 = new Vector3(s.x +  m_Thickness * Mathf.Cos(b), s.y, s.z +  m_Thickness * Mathf.Sin(b));
+		b += a + a;
 		
 		Vector3 v4 = new Vector3(e.x +  m_Thickness * Mathf.Cos(b), e.y, e.z +  m_Thickness * Mathf.Sin(b));
 		b += a + a;
