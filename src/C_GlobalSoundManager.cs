@@ -33,8 +33,7 @@ public class C_GlobalSoundManager : MonoBehaviour
 	{
 		AudioSource source = GetPrefabSource(i);
 		
-		m_AudioSource.volume = GetVolume(i, source);
-		m_AudioSource.PlayOneShot(source.clip);
+		m_AudioSource.PlayOneShot(source.clip, GetVolume(i, source));
 	}
 	
 	public void PlayInSpace(int i, Vector3 pos)

@@ -361,7 +361,7 @@ namespace UnityEngine
 			if (clip != null) Audio.Played(this, clip);
 		}
 		public void Stop() { m_Start = -1; }
-		public void PlayOneShot(AudioClip c)
+		public void PlayOneShot(AudioClip c, float volumeScale = 1)
 		{
 			if (c != null) Audio.Played(this, c);
 		}
