@@ -87,16 +87,16 @@ public class C_AngryActions : MonoBehaviour
 		
 		m_TargetSkillBook = null;
 		
-		m_pC_AngryMover = GetComponent<C_AngryMover>()as C_AngryMover;	
+		m_pC_AngryMover = GetComponent<C_AngryMover>();	
 		m_pC_AngryMover.Init();
-		m_pC_AngryAudio = GetComponent<C_AngryAudio>()as C_AngryAudio;
+		m_pC_AngryAudio = GetComponent<C_AngryAudio>();
 		m_pC_AngryAudio.Init();
 			
 		var go = GameObject.Find("P_Map").gameObject;
-		m_pMap = go.GetComponent<C_Map>()as C_Map;
+		m_pMap = go.GetComponent<C_Map>();
 				
-		m_pC_AngryAnim = GetComponent<C_AngryAnim>()as C_AngryAnim;
-		m_pC_AngryProps = GetComponent<C_AngryProps>()as C_AngryProps;
+		m_pC_AngryAnim = GetComponent<C_AngryAnim>();
+		m_pC_AngryProps = GetComponent<C_AngryProps>();
 		m_pC_AngryProps.Init();
 	
 		SkillClearActive();
@@ -163,7 +163,7 @@ public class C_AngryActions : MonoBehaviour
 		}
 		
 		m_TargetObject = m_StackedObjects[m_StackRead];
-		C_BuildingInfo cbi = m_StackedObjects[m_StackRead].GetComponent<C_BuildingInfo>() as C_BuildingInfo;
+		C_BuildingInfo cbi = m_StackedObjects[m_StackRead].GetComponent<C_BuildingInfo>();
 		if (cbi!=null)
 		{
 			m_TargetPosition = m_StackedObjects[m_StackRead].transform.position + cbi.m_DoorwayOffset;
@@ -349,7 +349,7 @@ public class C_AngryActions : MonoBehaviour
 		var go = GameObject.Find("P_Player").gameObject;
 		if (go!=null)
 		{
-			var cp = go.GetComponent<C_Player>()as C_Player;
+			var cp = go.GetComponent<C_Player>();
 			cp.m_FocusAngry = null;
 		}
 			
@@ -358,7 +358,7 @@ public class C_AngryActions : MonoBehaviour
 		go = GameObject.Find("P_Camera").gameObject;
 		if (go!=null)
 		{
-			var cc = go.GetComponent<C_Camera>()as C_Camera;
+			var cc = go.GetComponent<C_Camera>();
 			if (cc.m_TargetObject == this.gameObject)
 			{
 				cc.m_TargetObject = null;
@@ -369,7 +369,7 @@ public class C_AngryActions : MonoBehaviour
 	void SkillSprayDecal ()
 	{
 		GameObject go = m_TargetObject;
-		C_BuildingInfo cbi = go.GetComponent<C_BuildingInfo>()as C_BuildingInfo;
+		C_BuildingInfo cbi = go.GetComponent<C_BuildingInfo>();
 		int n= cbi.m_Textures.Length;
 		if (n>0)
 		{
@@ -386,7 +386,7 @@ public class C_AngryActions : MonoBehaviour
 	void SkillCleanHouse ()
 	{
 		GameObject go = m_TargetObject;
-		C_BuildingInfo cbi = go.GetComponent<C_BuildingInfo>()as C_BuildingInfo;
+		C_BuildingInfo cbi = go.GetComponent<C_BuildingInfo>();
 		
 		int px = cbi.m_MapX;
 		int pz = cbi.m_MapZ;
@@ -666,7 +666,7 @@ public class C_AngryActions : MonoBehaviour
 	void SkillClearBlock (int px, int pz, int arche)
 	{
 		GameObject go = m_TargetObject;
-		C_BuildingInfo cbi = go.GetComponent<C_BuildingInfo>()as C_BuildingInfo;
+		C_BuildingInfo cbi = go.GetComponent<C_BuildingInfo>();
 		
 		px = cbi.m_MapX;
 		pz = cbi.m_MapZ;
@@ -691,7 +691,7 @@ public class C_AngryActions : MonoBehaviour
 	void SkillFixSundry (int px, int pz, int arche)
 	{
 		GameObject go = m_TargetObject;
-		C_BuildingInfo cbi = go.GetComponent<C_BuildingInfo>()as C_BuildingInfo;
+		C_BuildingInfo cbi = go.GetComponent<C_BuildingInfo>();
 		
 		px = cbi.m_MapX;
 		pz = cbi.m_MapZ;
@@ -789,7 +789,7 @@ public class C_AngryActions : MonoBehaviour
 		{
 			if(Vector3.Distance(gob.transform.position, this.transform.position)< deltamin)
 			{
-				C_FunProp cfp = gob.GetComponent<C_FunProp>() as C_FunProp;
+				C_FunProp cfp = gob.GetComponent<C_FunProp>();
 				
 				int proptype = cfp.m_Proptype;
 				int n = cfp.m_PropNumber;
@@ -852,7 +852,7 @@ public class C_AngryActions : MonoBehaviour
 		{
 			if(Vector3.Distance(gob.transform.position, this.transform.position)< deltamin)
 			{
-				C_SkillPickup csp = gob.GetComponent<C_SkillPickup>() as C_SkillPickup;
+				C_SkillPickup csp = gob.GetComponent<C_SkillPickup>();
 				if (m_Archetype != csp.m_SkillArchetype)
 				{
 					m_pC_AngryAudio.PlayNo(m_IsMale);
@@ -954,7 +954,7 @@ public class C_AngryActions : MonoBehaviour
 		if (m_UsingSkill ==12)
 		{
 			GameObject go = m_TargetObject;
-			C_BuildingInfo cbi = go!=null ? go.GetComponent<C_BuildingInfo>()as C_BuildingInfo : null;
+			C_BuildingInfo cbi = go!=null ? go.GetComponent<C_BuildingInfo>() : null;
 			
 			if (cbi==null || cbi.m_Textures.Length <= 0)
 			{
@@ -1117,7 +1117,7 @@ public class C_AngryActions : MonoBehaviour
 				return;
 			}
 			
-			var mybuilding = m_TargetObject.GetComponent<C_BuildingInfo>() as C_BuildingInfo;
+			var mybuilding = m_TargetObject.GetComponent<C_BuildingInfo>();
 			
 			float deltamin = 0.4f ;
 			if (Vector3.Distance(m_TargetPosition, this.transform.position)>deltamin)
@@ -1526,7 +1526,7 @@ public class C_AngryActions : MonoBehaviour
 			}
 			
 			C_BuildingStaffable cbs = null;
-			cbs = m_TargetObject.GetComponent<C_BuildingStaffable>() as C_BuildingStaffable;
+			cbs = m_TargetObject.GetComponent<C_BuildingStaffable>();
 			
 			if(cbs==null)
 			{
@@ -1873,7 +1873,7 @@ public class C_AngryActions : MonoBehaviour
 		m_TargetObject = gob;
 		m_TargetType = 3;
 		
-		C_BuildingInfo cbi = m_TargetObject.GetComponent<C_BuildingInfo>()as C_BuildingInfo;
+		C_BuildingInfo cbi = m_TargetObject.GetComponent<C_BuildingInfo>();
 		if (cbi!=null)
 		{
 			m_TargetPosition = m_TargetObject.transform.position + cbi.m_DoorwayOffset;
@@ -1958,7 +1958,7 @@ public class C_AngryActions : MonoBehaviour
 		m_TargetType = 2;
 		
 		bool cont = true;
-		C_BuildingInfo cbi = m_TargetObject.GetComponent<C_BuildingInfo>()as C_BuildingInfo;
+		C_BuildingInfo cbi = m_TargetObject.GetComponent<C_BuildingInfo>();
 		
 		if (m_UsingSkill == 2 || m_UsingSkill == 1)
 		{

@@ -26,7 +26,7 @@ public class C_AngryAudio : MonoBehaviour
         if( m_AudioPrefabs[which] == null ) { return; } 
 
         m_AudioSource.Stop();
-        AudioSource pPrefabAudio = m_AudioPrefabs[which].GetComponent<AudioSource>() as AudioSource;
+        AudioSource pPrefabAudio = m_AudioPrefabs[which].GetComponent<AudioSource>();
        m_AudioSource.clip = pPrefabAudio.clip;
        m_AudioSource.volume = pPrefabAudio.volume;
        m_AudioSource.loop = pPrefabAudio.loop;

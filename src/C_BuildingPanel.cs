@@ -126,7 +126,7 @@ public class C_BuildingPanel : MonoBehaviour {
 			
 			if(m_pC_BuildingStaffable.m_StaffTeam[i] != null)
 			{
-				C_AngryActions m_pC_CA = (C_AngryActions)m_pC_BuildingStaffable.m_StaffTeam[i].GetComponent<C_AngryActions>();
+				C_AngryActions m_pC_CA = m_pC_BuildingStaffable.m_StaffTeam[i].GetComponent<C_AngryActions>();
 				archetype = m_pC_CA.m_Archetype-1;
 				skilllevel = 0;
 				

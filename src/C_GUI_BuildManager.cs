@@ -48,33 +48,33 @@ public class C_GUI_BuildManager : MonoBehaviour
 		
 		m_pBuildOptions = GameObject.Find("Build-Options").gameObject;
 		GameObject go = GameObject.Find("Build-Panel").gameObject;
-		m_pPanel = go.GetComponent<UIStateToggleBtn>() as UIStateToggleBtn;
+		m_pPanel = go.GetComponent<UIStateToggleBtn>();
 		
 		go = GameObject.Find("Skill-Top").gameObject;
-		m_pTopSkill = go.GetComponent<UIStateToggleBtn>() as UIStateToggleBtn;
+		m_pTopSkill = go.GetComponent<UIStateToggleBtn>();
 		m_pTopSkill.controlIsEnabled = false;
 		go = GameObject.Find("Skill-Bottom").gameObject;
-		m_pBottomSkill = go.GetComponent<UIStateToggleBtn>() as UIStateToggleBtn;
+		m_pBottomSkill = go.GetComponent<UIStateToggleBtn>();
 		m_pBottomSkill.controlIsEnabled = false;
 		go = GameObject.Find("Skill-Needed").gameObject;
-		m_pSkillNeeded = go.GetComponent<UIStateToggleBtn>() as UIStateToggleBtn;
+		m_pSkillNeeded = go.GetComponent<UIStateToggleBtn>();
 		m_pSkillNeeded.controlIsEnabled = false;
 		m_pHint = GameObject.Find("Hint-Text").gameObject;
 		
 		m_pButtons = new UIStateToggleBtn[6];
 		
 		go = GameObject.Find("Build-Button1").gameObject;
-		m_pButtons[0] = go.GetComponent<UIStateToggleBtn>() as UIStateToggleBtn;
+		m_pButtons[0] = go.GetComponent<UIStateToggleBtn>();
 		go = GameObject.Find("Build-Button2").gameObject;
-		m_pButtons[1] = go.GetComponent<UIStateToggleBtn>() as UIStateToggleBtn;
+		m_pButtons[1] = go.GetComponent<UIStateToggleBtn>();
 		go = GameObject.Find("Build-Button3").gameObject;
-		m_pButtons[2] = go.GetComponent<UIStateToggleBtn>() as UIStateToggleBtn;
+		m_pButtons[2] = go.GetComponent<UIStateToggleBtn>();
 		go = GameObject.Find("Build-Button4").gameObject;
-		m_pButtons[3] = go.GetComponent<UIStateToggleBtn>() as UIStateToggleBtn;
+		m_pButtons[3] = go.GetComponent<UIStateToggleBtn>();
 		go = GameObject.Find("Build-Button5").gameObject;
-		m_pButtons[4] = go.GetComponent<UIStateToggleBtn>() as UIStateToggleBtn;
+		m_pButtons[4] = go.GetComponent<UIStateToggleBtn>();
 		go = GameObject.Find("Build-Button6").gameObject;
-		m_pButtons[5] = go.GetComponent<UIStateToggleBtn>() as UIStateToggleBtn;
+		m_pButtons[5] = go.GetComponent<UIStateToggleBtn>();
 		
 		m_pCancel = GameObject.Find("Build-Cancel").gameObject;	
 		m_pStaffBG = GameObject.Find("Build-Staff-Back").gameObject;	
@@ -152,7 +152,7 @@ public class C_GUI_BuildManager : MonoBehaviour
 		m_Target = C_Player.m_Instance.m_FocusBuilding;
 		
 		m_pC_BuildingInfo = null;
-		m_pC_BuildingInfo = (C_BuildingInfo)m_Target.GetComponent<C_BuildingInfo>();
+		m_pC_BuildingInfo = m_Target.GetComponent<C_BuildingInfo>();
 		
 		// Show on screen information
 		if( m_pC_BuildingInfo != null )
@@ -184,7 +184,7 @@ public class C_GUI_BuildManager : MonoBehaviour
 		}
 		
 		m_pC_BuildingStaffable = null;
-		m_pC_BuildingStaffable = (C_BuildingStaffable)m_Target.GetComponent<C_BuildingStaffable>();
+		m_pC_BuildingStaffable = m_Target.GetComponent<C_BuildingStaffable>();
 		
 		// Check out the building
 		if( m_pC_BuildingStaffable == null )
@@ -333,7 +333,7 @@ public class C_GUI_BuildManager : MonoBehaviour
 		}
 		
 		m_pC_BuildingStaffable = null;
-		m_pC_BuildingStaffable = (C_BuildingStaffable)m_Target.GetComponent<C_BuildingStaffable>();
+		m_pC_BuildingStaffable = m_Target.GetComponent<C_BuildingStaffable>();
 		
 		if( m_pC_BuildingStaffable == null )
 		{

@@ -159,7 +159,7 @@ public class C_GUI_SideBar : MonoBehaviour
 		else
 		{
 			C_Player.m_Instance.DropAngrySelection();
-			C_Player.m_Instance.m_FocusAngry = C_AngryManager.m_Instance.m_AngryList[whichbutton-1] as GameObject;
+			C_Player.m_Instance.m_FocusAngry = C_AngryManager.m_Instance.m_AngryList[whichbutton-1];
 			
 			C_Player.m_Instance.m_FocusAngry.SendMessage("SetFocus");
 			C_Player.m_Instance.StartFollowing();

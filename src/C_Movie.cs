@@ -8,7 +8,7 @@ public class C_Movie : MonoBehaviour
 	
 	void Start() 
 	{
-		renderer.material.mainTexture = m_MovTexture as MovieTexture;
+		renderer.material.mainTexture = m_MovTexture;
 		m_MovTexture.Stop();
 		transform.audio.Stop();
 		StartCoroutine(StartMovie());

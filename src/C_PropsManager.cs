@@ -29,7 +29,7 @@ public class C_PropsManager : MonoBehaviour {
 		GameObject gcon;		
 		
 		Vector3 location = new Vector3(cx, 0.8f, cz);
-		gcon = Instantiate(P_Hats[which] as GameObject, location, Quaternion.identity) as GameObject;
+		gcon = Instantiate(P_Hats[which], location, Quaternion.identity) as GameObject;
 		gcon.transform.parent = transform;
 		gcon.name = "P_Hat "+which;
 	}
@@ -40,7 +40,7 @@ public class C_PropsManager : MonoBehaviour {
 		GameObject gcon;
 		
 		Vector3 location = new Vector3(cx, 0.7f, cz);
-		gcon = Instantiate(P_Glasses[which] as GameObject, location, Quaternion.identity) as GameObject;
+		gcon = Instantiate(P_Glasses[which], location, Quaternion.identity) as GameObject;
 		gcon.transform.parent = transform;
 		gcon.name = "P_Hat "+which;
 	}	
@@ -51,7 +51,7 @@ public class C_PropsManager : MonoBehaviour {
 		GameObject gcon;		
 		
 		Vector3 location = new Vector3(cx, 0.8f, cz);
-		gcon = Instantiate(P_Backpacks[which] as GameObject, location, Quaternion.identity) as GameObject;
+		gcon = Instantiate(P_Backpacks[which], location, Quaternion.identity) as GameObject;
 		gcon.transform.parent = transform;
 		gcon.name = "P_Hat "+which;
 	}
@@ -63,7 +63,7 @@ public class C_PropsManager : MonoBehaviour {
 		GameObject gcon;		
 		
 		Vector3 location = new Vector3(cx, 0.7f, cz);
-		gcon = Instantiate(P_Gloves[which] as GameObject, location, Quaternion.identity) as GameObject;
+		gcon = Instantiate(P_Gloves[which], location, Quaternion.identity) as GameObject;
 		gcon.transform.parent = transform;
 		gcon.name = "P_Hat "+which;
 	}
