@@ -805,10 +805,10 @@ public class C_AngryActions : MonoBehaviour
 				
 				if (proptype==0)
 				{
-					lastglasses = m_pC_AngryProps.m_HatProp;
-					if (lastglasses >-1)
+					lasthat = m_pC_AngryProps.m_HatProp;
+					if (lasthat >-1)
 					{
-						C_PropsManager.m_Instance.DropHat(px,pz,lastglasses);
+						C_PropsManager.m_Instance.DropHat(px,pz,lasthat);
 					}
 					m_pC_AngryProps.SetHatProp(n);
 				}
@@ -823,10 +823,10 @@ public class C_AngryActions : MonoBehaviour
 				}
 				else if (proptype==2)
 				{
-					lastglasses = m_pC_AngryProps.m_BackpackProp;
-					if (lastglasses >-1)
+					lastbackpack = m_pC_AngryProps.m_BackpackProp;
+					if (lastbackpack >-1)
 					{
-						C_PropsManager.m_Instance.DropBackpack(px,pz,lastglasses);
+						C_PropsManager.m_Instance.DropBackpack(px,pz,lastbackpack);
 					}
 					m_pC_AngryProps.SetBackpackProp(n);
 				}
@@ -1905,7 +1905,7 @@ public class C_AngryActions : MonoBehaviour
 			
 			m_TargetPosition = m_TargetObject.transform.position;
 			float n = m_TargetObject.transform.localEulerAngles.y;
-			n *= 0.017453292f;
+			n *= Mathf.Deg2Rad;
 			Vector3 mod = new Vector3(0.5f*Mathf.Sin(n), 0.0f, 0.5f*Mathf.Cos(n));
 				
 			int c = (int)m_TargetPosition.z * C_Map.m_Instance.m_MapWidth + (int)m_TargetPosition.x;
@@ -1933,7 +1933,7 @@ public class C_AngryActions : MonoBehaviour
 		
 		m_TargetPosition = m_TargetObject.transform.position;
 		float n = m_TargetObject.transform.localEulerAngles.y;
-		n *= 0.017453292f;
+		n *= Mathf.Deg2Rad;
 		Vector3 mod = new Vector3(0.5f*Mathf.Sin(n), 0.0f, 0.5f*Mathf.Cos(n));
 			
 		int c = (int)m_TargetPosition.z * C_Map.m_Instance.m_MapWidth + (int)m_TargetPosition.x;

@@ -78,10 +78,10 @@ public class C_AngryHulk : MonoBehaviour
 			return;
 		
 		//faceobject
-		Vector3 normalizedVerticalSign;
-		normalizedVerticalSign = gob.transform.position - transform.position;
+		Vector3 delta;
+		delta = gob.transform.position - transform.position;
 		
-		float fAngle = Mathf.Atan2(normalizedVerticalSign.x,normalizedVerticalSign.z);
+		float fAngle = Mathf.Atan2(delta.x,delta.z);
 		
 		Vector3 newRotation = new Vector3(0,Mathf.Rad2Deg * fAngle,0);
 		
@@ -198,7 +198,7 @@ public class C_AngryHulk : MonoBehaviour
 		else
 		{
 		
-		float fLastDist = m_Distracted;
+		float fLastDistracted = m_Distracted;
 		
 		if(m_Distracted > 0.0f)
 		{
@@ -216,7 +216,7 @@ public class C_AngryHulk : MonoBehaviour
 				m_Distracted = 0.0f;
 		}
 		
-		if(m_Distracted != fLastDist)
+		if(m_Distracted != fLastDistracted)
 		{
 			if(m_Distracted > 0.0f)
 				m_pC_AngryAudio.Play(1,true);

@@ -186,11 +186,11 @@ public class C_AngryMover : MonoBehaviour {
 		transform.position = pos;
 		
 		// Facing angle for 3D meshes, not Z-UP
-		float zang;
-		zang = Mathf.Atan2(tp.x,tp.z);
-		Vector3 a2;
-		a2 = new Vector3(0,57.29578f * zang,0);
-		transform.eulerAngles = a2;
+		float angle;
+		angle = Mathf.Atan2(tp.x,tp.z);
+		Vector3 rotation;
+		rotation = new Vector3(0,Mathf.Rad2Deg * angle,0);
+		transform.eulerAngles = rotation;
 			
 		tp = transform.position - me;
 		

@@ -254,9 +254,9 @@ public class C_Camera : MonoBehaviour {
 					}
 
 					//Leftright.
-					float xxx = m_LastMouse.x - Input.mousePosition.x;
-					xxx *= 4f * Time.deltaTime;
-					m_ViewAngle.x -= xxx;
+					float dx = m_LastMouse.x - Input.mousePosition.x;
+					dx *= 4f * Time.deltaTime;
+					m_ViewAngle.x -= dx;
 					
 					if(m_ViewAngle.x < 0.0f)
 					{
@@ -268,9 +268,9 @@ public class C_Camera : MonoBehaviour {
 					}
 					
 					//XAxis.
-					float yyy = m_LastMouse.y - Input.mousePosition.y;
-					yyy *= 4f * Time.deltaTime;
-					m_ViewAngle.y += yyy;
+					float dy = m_LastMouse.y - Input.mousePosition.y;
+					dy *= 4f * Time.deltaTime;
+					m_ViewAngle.y += dy;
 					if(m_ViewAngle.y > 46)
 					{
 						m_ViewAngle.y = 46;
@@ -432,10 +432,10 @@ public class C_Camera : MonoBehaviour {
 	
 	public void StartOnAngry()
 	{
-		GameObject ThePlanets = GameObject.Find("P_AngryManager").gameObject;
-		C_AngryManager angerface = ThePlanets.GetComponent<C_AngryManager>();
+		GameObject AngryManager = GameObject.Find("P_AngryManager").gameObject;
+		C_AngryManager pC_Manager = AngryManager.GetComponent<C_AngryManager>();
 		
-		m_TargetObject = angerface.m_AngryList[0];
+		m_TargetObject = pC_Manager.m_AngryList[0];
 	}
 
 	void FollowTarget()

@@ -89,17 +89,17 @@ public class C_DrawLine : MonoBehaviour {
 		m_Vs = new Vector3[m_VcountMax];
 		
 		//Create triangles array.
-		int[] trizz = new int[m_VcountMax];
-		trizz[0] = 0;
+		int[] triangles = new int[m_VcountMax];
+		triangles[0] = 0;
 		for(int i = 1; i <= m_NumPoints; i++)
 		{
 			MakeQuad(list[i-1], list[i]);
 			
-			for(int j = m_Vcount - 6; j < m_Vcount; j++) trizz[j] = j;
+			for(int j = m_Vcount - 6; j < m_Vcount; j++) triangles[j] = j;
 			
 		}
 		m_MyMesh.vertices = m_Vs;
-		m_MyMesh.triangles = trizz;
+		m_MyMesh.triangles = triangles;
 		m_MyMesh.RecalculateBounds();
 	}
 	

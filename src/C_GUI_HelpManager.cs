@@ -5,7 +5,7 @@ public class C_GUI_HelpManager : MonoBehaviour
 	public GameObject	m_pHelpMenu;
 	public bool			m_Active;
 	
-	private SpriteText[] m_pSKillText;
+	private SpriteText[] m_pSkillText;
 	private UIStateToggleBtn[] m_pSkillIcon;
 	private UIStateToggleBtn m_pPageNumber;
 	
@@ -49,13 +49,13 @@ public class C_GUI_HelpManager : MonoBehaviour
 			}
 		}
 		
-		m_pSKillText = new SpriteText[5];
+		m_pSkillText = new SpriteText[5];
 		
-		m_pSKillText[0] = transform.Find("Help-Panel/Help-Skill1-Text").gameObject.GetComponent<SpriteText>();
-		m_pSKillText[1] = transform.Find("Help-Panel/Help-Skill2-Text").gameObject.GetComponent<SpriteText>();
-		m_pSKillText[2] = transform.Find("Help-Panel/Help-Skill3-Text").gameObject.GetComponent<SpriteText>();
-		m_pSKillText[3] = transform.Find("Help-Panel/Help-Skill4-Text").gameObject.GetComponent<SpriteText>();
-		m_pSKillText[4] = transform.Find("Help-Panel/Help-Skill5-Text").gameObject.GetComponent<SpriteText>();
+		m_pSkillText[0] = transform.Find("Help-Panel/Help-Skill1-Text").gameObject.GetComponent<SpriteText>();
+		m_pSkillText[1] = transform.Find("Help-Panel/Help-Skill2-Text").gameObject.GetComponent<SpriteText>();
+		m_pSkillText[2] = transform.Find("Help-Panel/Help-Skill3-Text").gameObject.GetComponent<SpriteText>();
+		m_pSkillText[3] = transform.Find("Help-Panel/Help-Skill4-Text").gameObject.GetComponent<SpriteText>();
+		m_pSkillText[4] = transform.Find("Help-Panel/Help-Skill5-Text").gameObject.GetComponent<SpriteText>();
 		
 		m_pSkillIcon = new UIStateToggleBtn[5];
 		
@@ -121,13 +121,13 @@ public class C_GUI_HelpManager : MonoBehaviour
 			if( type > 14 )
 			{
 				m_pSkillIcon[i].transform.renderer.enabled = false;
-				m_pSKillText[i].Text = string.Empty;
+				m_pSkillText[i].Text = string.Empty;
 			}
 			else
 			{
 				m_pSkillIcon[i].transform.renderer.enabled = true;
 				m_pSkillIcon[i].SetState( type );
-				m_pSKillText[i].Text = m_Desc[type];
+				m_pSkillText[i].Text = m_Desc[type];
 			}
 			
 			++type;

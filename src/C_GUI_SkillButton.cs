@@ -6,8 +6,8 @@ public class C_GUI_SkillButton : MonoBehaviour
 	
 	void Start()
 	{
-    IUIObject active = (IUIObject)GetComponent(typeof(IUIObject));
-		active.AddInputDelegate(MyDelegate);
+    IUIObject iObj = (IUIObject)GetComponent(typeof(IUIObject));
+		iObj.AddInputDelegate(MyDelegate);
 	}
 	
 	void Update()

@@ -191,7 +191,7 @@ public class C_Map : MonoBehaviour
 
 		float distance;
 		float setamount;
-		float rrr;
+		float current;
  
 		Vector2 center = new Vector2(x,x);
 		Vector2 targetpoint;
@@ -208,8 +208,8 @@ public class C_Map : MonoBehaviour
 				distance =  radius - distance;
 				distance /= radius;
 				setamount = amount * distance;
-				rrr = m_HappyArray.Read(i+x,j+y);
-				if(setamount > rrr)
+				current = m_HappyArray.Read(i+x,j+y);
+				if(setamount > current)
 				{
 					m_HappyArray.Write(i+x ,j+y , setamount);
 				

@@ -10,9 +10,9 @@ public class C_Score : MonoBehaviour {
 		float fScreenWidth = Screen.width;
 		float fScreenHeight = Screen.height;
 		
-		float offset = fScreenWidth/fScreenHeight;
+		float ratio = fScreenWidth/fScreenHeight;
 		
-		float magicOffset = offset-1.33f;
+		float magicOffset = ratio-1.33f;
 		magicOffset++;
 		
 		Vector3 p = transform.parent.position;

@@ -65,7 +65,7 @@ public class C_Sidebar : MonoBehaviour {
 		int left= 0;
 		
 		int whichangry = 0;
-		Texture2D _text = null;
+		Texture2D _tex = null;
 		
 		// anchor to panel
 		m_Anchor.x = m_pC_GUIPanel.m_PanelRect.x;
@@ -87,8 +87,8 @@ public class C_Sidebar : MonoBehaviour {
 			else if(a.m_Archetype == 3) whichangry = 2;
 			
 			m_NumAccesibleAngries++;
-			_text = m_TexStaff[whichangry];
-			if(GUI.Button(new Rect(m_Anchor.x+left, m_Anchor.y+top, cs,cs), _text)) {
+			_tex = m_TexStaff[whichangry];
+			if(GUI.Button(new Rect(m_Anchor.x+left, m_Anchor.y+top, cs,cs), _tex)) {
 				if(a.m_InsideBuilding) {
 					m_pC_Player.DropAngrySelection();
 					m_pC_Player.SelectNewBuilding(a.m_TargetObject);
