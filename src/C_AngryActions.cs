@@ -233,8 +233,6 @@ public class C_AngryActions : MonoBehaviour
 		int px = (int)this.transform.position.x;
 		int pz = (int)this.transform.position.z;
 		
-		int mw = m_pMap.m_MapWidth;
-		
 		if (px < 0 || px > m_pMap.m_MapWidth-1 || pz < 0 || pz > m_pMap.m_MapWidth-1)
 		{
 			return;
@@ -385,8 +383,7 @@ public class C_AngryActions : MonoBehaviour
 	//_____________________________________________________________________________________________
 	void SkillCleanHouse ()
 	{
-		GameObject go = m_TargetObject;
-		C_BuildingInfo cbi = go.GetComponent<C_BuildingInfo>();
+		C_BuildingInfo cbi = m_TargetObject.GetComponent<C_BuildingInfo>();
 		
 		int px = cbi.m_MapX;
 		int pz = cbi.m_MapZ;
@@ -665,8 +662,7 @@ public class C_AngryActions : MonoBehaviour
 	//_____________________________________________________________________________________________
 	void SkillClearBlock (int px, int pz, int arche)
 	{
-		GameObject go = m_TargetObject;
-		C_BuildingInfo cbi = go.GetComponent<C_BuildingInfo>();
+		C_BuildingInfo cbi = m_TargetObject.GetComponent<C_BuildingInfo>();
 		
 		px = cbi.m_MapX;
 		pz = cbi.m_MapZ;
@@ -690,8 +686,7 @@ public class C_AngryActions : MonoBehaviour
 	//_____________________________________________________________________________________________
 	void SkillFixSundry (int px, int pz, int arche)
 	{
-		GameObject go = m_TargetObject;
-		C_BuildingInfo cbi = go.GetComponent<C_BuildingInfo>();
+		C_BuildingInfo cbi = m_TargetObject.GetComponent<C_BuildingInfo>();
 		
 		px = cbi.m_MapX;
 		pz = cbi.m_MapZ;
@@ -1090,7 +1085,6 @@ public class C_AngryActions : MonoBehaviour
 	void SkillPerformActive ()
 	{	
 		float a = 0;
-        float h = 0;
 		int px = (int)this.transform.position.x;
 		int pz = (int)this.transform.position.z;
         for (int i=0;i<m_pMap.P_SkillBooks.Length;i++)
@@ -1099,7 +1093,6 @@ public class C_AngryActions : MonoBehaviour
             if (csp.m_SkillNumber == m_UsingSkill)
             {
 				a = csp.m_DrainSpeed * Time.deltaTime;
-				h = csp.m_SkillDuration;
             }
         }
 		

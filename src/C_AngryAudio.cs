@@ -169,8 +169,7 @@ public class C_AngryAudio : MonoBehaviour
     {
         if( m_AudioSource.isPlaying ) { return; }
 
-       int random = 12;
-       InstantiateSound( random, transform.position );
+       InstantiateSound( 12, transform.position );
 
     }
     //-----------------------------------------------------------------------------

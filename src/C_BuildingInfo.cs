@@ -626,7 +626,6 @@ public class C_BuildingInfo : MonoBehaviour {
 		
 		// Have the option symbols appear
 		m_UpgradeOptions = new int[2];
-				int offset = 0;
 		
 				m_UpgradeOptions[0] = m_ComboTable[(m_ComboID)*2];
 				m_UpgradeOptions[1] = m_ComboTable[(m_ComboID)*2+1];

@@ -23,8 +23,6 @@ public class C_BuildingPanel : MonoBehaviour {
 		
 		int fTextWidth = 200;
 		int fTextHeight = 120;
-		float m_PosX = 10;
-		float m_PosY = 10;
 		
 		m_pC_GUIPanel.SetPanel(30,30,fTextWidth, fTextHeight);
 	}

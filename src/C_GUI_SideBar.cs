@@ -116,9 +116,7 @@ public class C_GUI_SideBar : MonoBehaviour
 				m_States[i].SetState( 1 );
 			}
 			
-			int index = _act.m_Archetype - 1;
-				
-			type = index;
+			type = _act.m_Archetype - 1;
 			
 			if( _act.m_Asleep == false )
 			{

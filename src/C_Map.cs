@@ -124,7 +124,6 @@ public class C_Map : MonoBehaviour
 		
 		
 		float tt = 0;
-		int xxx = 0; 
 		for (int i = 0; i < m_MapWidth; i++)
 		{
 			for (int j = 0; j < m_MapWidth; j++)

@@ -59,7 +59,6 @@ public class C_Sidebar : MonoBehaviour {
 		
 		int i;
 		int buttonsize = (int)m_Scaler;
-		int cs = buttonsize;
 		
 		int top = 0;
 		int left= 0;
@@ -88,7 +87,7 @@ public class C_Sidebar : MonoBehaviour {
 			
 			m_NumAccesibleAngries++;
 			_tex = m_TexStaff[whichangry];
-			if(GUI.Button(new Rect(m_Anchor.x+left, m_Anchor.y+top, cs,cs), _tex)) {
+			if(GUI.Button(new Rect(m_Anchor.x+left, m_Anchor.y+top, buttonsize,buttonsize), _tex)) {
 				if(a.m_InsideBuilding) {
 					m_pC_Player.DropAngrySelection();
 					m_pC_Player.SelectNewBuilding(a.m_TargetObject);
@@ -107,7 +106,7 @@ public class C_Sidebar : MonoBehaviour {
 				}
 			}
 			
-			top+=cs;
+			top+=buttonsize;
 		}
 	}
 }

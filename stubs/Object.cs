@@ -34,8 +34,7 @@ namespace UnityEngine
 		public static Object Instantiate(Object original) { return Engine.Copy(original, null); }
 		public static Object Instantiate(Object original, Vector3 pos, Quaternion rot)
 		{
-			Object o = Engine.Copy(original, go => { go.transform.position = pos; go.transform.rotation = rot; });
-			return o;
+			return Engine.Copy(original, go => { go.transform.position = pos; go.transform.rotation = rot; });
 		}
 	}
 
