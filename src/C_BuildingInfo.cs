@@ -330,7 +330,7 @@ public class C_BuildingInfo : MonoBehaviour {
 			break;
 			case (int)E_BUILDINGLIST.E_SOC_HOUSE_MESSY :
 			m_InfoString = "RUINED HOUSE\nOh dear, this place really is in a sorry state. It shouldn't take too much to get it sorted, though!";
-			m_NeedSkill = 1; 
+			m_NeedSkill = (int)E_SKILLS.E_ART_NEAT; 
 			break;
 			
 			case (int)E_BUILDINGLIST.E_SOC_BUILDING1_FINE :
@@ -338,7 +338,7 @@ public class C_BuildingInfo : MonoBehaviour {
 			break;
 			case (int)E_BUILDINGLIST.E_SOC_BUILDING1_RUIN :
 			m_InfoString = "RUINED BUILDING\nThis place is in a mess, it really needs some sweeping up.";
-			m_NeedSkill = 1; 
+			m_NeedSkill = (int)E_SKILLS.E_ART_NEAT; 
 			break;
 
 			case (int)E_BUILDINGLIST.E_SOC_BUILDING2_FINE :
@@ -346,7 +346,7 @@ public class C_BuildingInfo : MonoBehaviour {
 			break;
 			case (int)E_BUILDINGLIST.E_SOC_BUILDING2_RUIN :
 			m_InfoString = "RUINED BUILDING\nThis place is in a mess, it really needs some sweeping up.";
-			m_NeedSkill = 1; 
+			m_NeedSkill = (int)E_SKILLS.E_ART_NEAT; 
 			break;
 
 			case (int)E_BUILDINGLIST.E_SOC_BUILDING3_FINE :
@@ -354,7 +354,7 @@ public class C_BuildingInfo : MonoBehaviour {
 			break;
 			case (int)E_BUILDINGLIST.E_SOC_BUILDING3_RUIN :
 			m_InfoString = "RUINED BUILDING\nThis place is in a mess, it really needs some sweeping up. Ugh, look at the broken glass. Terrible.";
-			m_NeedSkill = 1; 
+			m_NeedSkill = (int)E_SKILLS.E_ART_NEAT; 
 			break;			
 			
 			
@@ -367,7 +367,7 @@ public class C_BuildingInfo : MonoBehaviour {
 
 			case (int)E_BUILDINGLIST.E_BUILDING4_RUIN :
 			m_InfoString = "LARGE ABANDONED BUILDING\nBuildings like these lie in ruins, but they could easily be renovated and turned into something useful or interesting. Go take a closer look.";
-			m_NeedSkill = 1; 
+			m_NeedSkill = (int)E_SKILLS.E_ART_NEAT; 
 
 			break;
 //---  END of BASICS ---//
@@ -377,7 +377,7 @@ public class C_BuildingInfo : MonoBehaviour {
 			break;
 			case (int)E_BUILDINGLIST.E_ART_TREES1:
 			m_InfoString = "DEAD TREE\nThis tree is nearly dead, let's spruce it up (Fun Fact: This tree is not a spruce).";
-			m_NeedSkill = 1; 
+			m_NeedSkill = (int)E_SKILLS.E_ART_NEAT; 
 			break;
 
 			case (int)E_BUILDINGLIST.E_SOC_GARDENS1_NEAT:
@@ -385,7 +385,7 @@ public class C_BuildingInfo : MonoBehaviour {
 			break;
 			case (int)E_BUILDINGLIST.E_ART_GARDENS1_MESSY:
 			m_InfoString = "SCRUFFY GARDEN\nThis garden is a mess. Clean it, quick!";
-			m_NeedSkill = 1; 
+			m_NeedSkill = (int)E_SKILLS.E_ART_NEAT; 
 			break;
 
 			case (int)E_BUILDINGLIST.E_SOC_TREES2:
@@ -393,7 +393,7 @@ public class C_BuildingInfo : MonoBehaviour {
 			break;
 			case (int)E_BUILDINGLIST.E_ART_TREES2:
 			m_InfoString = "DEAD TREE\nThis tree is nearly dead, let's spruce it up (Fun Fact: This tree is not a spruce).";
-			m_NeedSkill = 1; 
+			m_NeedSkill = (int)E_SKILLS.E_ART_NEAT; 
 			break;
 		
 			case (int)E_BUILDINGLIST.E_SOC_TREES3:
@@ -401,7 +401,7 @@ public class C_BuildingInfo : MonoBehaviour {
 			break;
 			case (int)E_BUILDINGLIST.E_ART_TREES3:
 			m_InfoString = "DEAD TREE\nThis tree is nearly dead, let's spruce it up (Fun Fact: This tree is not a spruce).";
-			m_NeedSkill = 1; 
+			m_NeedSkill = (int)E_SKILLS.E_ART_NEAT; 
 			break;
 		
 		
@@ -465,62 +465,62 @@ public class C_BuildingInfo : MonoBehaviour {
 			break;
 			case (int)E_BUILDINGLIST.E_SOC_ROADS2:
 			m_InfoString = "TIDY ROAD\nThe street is clean. Lovely.";
-			m_NeedSkill = 1; 
+			m_NeedSkill = (int)E_SKILLS.E_ART_NEAT; 
 			break;	
 
 			case (int)E_BUILDINGLIST.E_ART_GRASS_MESSY:
 			m_InfoString = "RUINED GRASS\nThe grass is dead, but it won't take long to revive!";
-			m_NeedSkill = 1; 
+			m_NeedSkill = (int)E_SKILLS.E_ART_NEAT; 
 			break;
 			
 			case (int)E_BUILDINGLIST.E_ART_ROADS1:
 			m_InfoString = "RUINED ROAD\nThe street is filthy, but it won't take long to clean!";
-			m_NeedSkill = 1; 
+			m_NeedSkill = (int)E_SKILLS.E_ART_NEAT; 
 			break;
 			
 			case (int)E_BUILDINGLIST.E_ART_GRASS_MESSY2:
 			m_InfoString = "RUINED GRASS\nThe grass is dead, but it won't take long to revive!";
-			m_NeedSkill = 1; 
+			m_NeedSkill = (int)E_SKILLS.E_ART_NEAT; 
 			break;
 			
 			case (int)E_BUILDINGLIST.E_ART_GRASS_MESSY3:
 			m_InfoString = "RUINED GRASS\nThe grass is dead, but it won't take long to revive!";
-			m_NeedSkill = 1; 
+			m_NeedSkill = (int)E_SKILLS.E_ART_NEAT; 
 			break;
 			
 			case (int)E_BUILDINGLIST.E_ART_GRASS_MESSY4:
 			m_InfoString = "RUINED GRASS\nThe grass is dead, but it won't take long to revive!";
-			m_NeedSkill = 1; 
+			m_NeedSkill = (int)E_SKILLS.E_ART_NEAT; 
 			break;
 			
 			case (int)E_BUILDINGLIST.E_ART_ROADS1B:
 			m_InfoString = "RUINED ROAD\nThe street is filthy, but it won't take long to clean!";
-			m_NeedSkill = 1; 
+			m_NeedSkill = (int)E_SKILLS.E_ART_NEAT; 
 			break;
 			
 			case (int)E_BUILDINGLIST.E_ART_GRASS_MESSY5:
 			m_InfoString = "RUINED GRASS\nThe grass is dead, but it won't take long to revive!";
-			m_NeedSkill = 1; 
+			m_NeedSkill = (int)E_SKILLS.E_ART_NEAT; 
 			break;
 			
 			case (int)E_BUILDINGLIST.E_ART_GRASS_MESSY6:
 			m_InfoString = "RUINED GRASS\nThe grass is dead, but it won't take long to revive!";
-			m_NeedSkill = 1; 
+			m_NeedSkill = (int)E_SKILLS.E_ART_NEAT; 
 			break;
 			
 			case (int)E_BUILDINGLIST.E_ART_ROADS2:
 			m_InfoString = "RUINED ROAD\nThe street is filthy, but it won't take long to clean!";
-			m_NeedSkill = 1; 
+			m_NeedSkill = (int)E_SKILLS.E_ART_NEAT; 
 			break;
 			
 			case (int)E_BUILDINGLIST.E_ART_ROADS3:
 			m_InfoString = "RUINED ROAD\nThe street is filthy, but it won't take long to clean!";
-			m_NeedSkill = 1; 
+			m_NeedSkill = (int)E_SKILLS.E_ART_NEAT; 
 			break;
 			
 			case (int)E_BUILDINGLIST.E_ART_ROADS4:
 			m_InfoString = "RUINED ROAD\nThe street is filthy, but it won't take long to clean!";
-			m_NeedSkill = 1; 
+			m_NeedSkill = (int)E_SKILLS.E_ART_NEAT; 
 			break;
 		
 			
