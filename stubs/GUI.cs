@@ -45,7 +45,7 @@ namespace UnityEngine
 		}
 		internal static void EndFrame() { m_Drawn = s_Drawing; }
 
-		static Rect Screen(Rect r)
+		static Rect ToScreen(Rect r)
 		{
 			Vector3 a = matrix.MultiplyPoint(new Vector3(r.x, r.y, 0)), b = matrix.MultiplyPoint(new Vector3(r.x + r.width, r.y + r.height, 0));
 			return new Rect(System.Math.Min(a.x, b.x), System.Math.Min(a.y, b.y), System.Math.Abs(b.x - a.x), System.Math.Abs(b.y - a.y));
@@ -54,7 +54,7 @@ namespace UnityEngine
 		{
 			GUIElement e = new GUIElement();
 			e.kind = kind;
-			e.rect = Screen(r);
+			e.rect = ToScreen(r);
 			e.text = text;
 			e.tooltip = tip;
 			s_Drawing.Add(e);
@@ -69,7 +69,7 @@ namespace UnityEngine
 		public static bool Button(Rect r, GUIContent c)
 		{
 			bool hit = Record("Button", r, c.text, c.tooltip);
-			Vector2 m = new Vector2(Input.mousePosition.x, UnityEngine.Screen.height - Input.mousePosition.y);
+			Vector2 m = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 			if (s_Drawing[s_Drawing.Count - 1].rect.Contains(m)) tooltip = c.tooltip;
 			return hit;
 		}
